@@ -1,0 +1,101 @@
+using System;
+using UnityEngine;
+
+namespace Belvator.AndroidBridge
+{
+	public class AndroidAudioUtil : AndroidInterfaceBridge
+	{
+		#region class member functions
+
+		private AndroidAudioUtil()
+		{
+			try
+			{
+				bridgeObj = new AndroidJavaObject(AndroidPackageManager.UTIL + ".AndroidAudioUtil");
+				Init();
+			}
+			catch (Exception e)
+			{
+				AndroidToastUtil.Instance.MakeToastDebug("Exception" + e.Message, AndroidToastUtil.Duration.LENGTH_LONG);
+			}
+
+		}
+		#endregion
+
+		public static AndroidAudioUtil Instance
+		{
+			get
+			{
+				return Nest.Instance;
+			}
+		}
+
+		public bool AudioExistsAtPath(string filePath)
+		{
+			if (bridgeObj == null)
+				return false;
+			var exists = bridgeObj.Call<bool>("audioExistsAtPath", filePath);
+			return exists;
+		}
+
+		public float PlayAudio(string filePath)
+		{
+			if (bridgeObj == null)
+				return 0;
+
+			var playAudio = bridgeObj.Call<float>("playAudio",filePath);
+			return playAudio;
+			
+		}
+
+        public void StopAudio()
+        {
+            if (bridgeObj == null)
+                return;
+            bridgeObj.Call("stopAudio");
+        }
+
+        public void PauseAudio()
+        {
+            if (bridgeObj == null)
+                return;
+            bridgeObj.Call("pauseAudio");
+        }
+
+        
+        public float GetAudioLength(string filePath)
+		{
+			if (bridgeObj != null)
+				return bridgeObj.CallStatic<float>("getAudioLength");
+			return 0;
+		}
+			
+		#region Callback API (Message)
+
+		public class State
+		{
+			public const string PLAY_COMPLETED = "PLAY_COMPLETED";
+		}
+
+
+		public static void Bridge(string state, string args)
+		{
+			switch (state)
+			{
+				case "PLAY_COMPLETED":
+					Message.UIMessageDispatcher.Instance.SendMessage(Belvator.Message.UIMessageID.AndroidAudioUtil_PLAY_COMPLETED, null, args);
+					break;
+				default:
+					break;
+			}
+		}
+
+		#endregion
+
+
+		private class Nest
+		{
+			public static readonly AndroidAudioUtil Instance = new AndroidAudioUtil();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Device{
+	public static bool isWideScreen{
+		get{
+			float ratio = (float)Camera.main.pixelWidth / (float)Camera.main.pixelHeight;
+			return ratio > 1.51f;
+		}
+	}
+	public static bool isRetinaIPad{
+		get{
+			if(Camera.main.pixelWidth > 2045 ||  Camera.main.pixelHeight > 2045)
+				return true;
+			else
+				return false;
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ModelNodeButton : Button
+{
+	void Awake()
+	{
+		if(gameObject.GetComponent<MeshCollider>() == null)
+		{
+			gameObject.AddComponent<MeshCollider>();
+		}
+
+	}
+
+	void Start()
+	{
+		if (target == null)
+		{
+			target = UnityEngine.Camera.main.gameObject;
+		}
+	}
+
+	void OnDrawGizmosSelected()
+	{
+
+	}
+
+	void OnDrawGizmos()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+/*
+ * Returns a texture's pixel width and height packed into a Vector2.
+ */
+using UnityEngine;
+
+
+public class TextureSizeUtil{
+
+	public static Vector2 GetOriginalTextureSize(Texture2D texture)
+	{
+		return new Vector2(texture.width, texture.height);
+	}
+}
