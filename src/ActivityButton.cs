@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using System.Runtime.Remoting.Contexts;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;

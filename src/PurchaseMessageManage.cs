@@ -46,7 +46,7 @@ public class PurchaseMessageManage : UIEntity
 		ObservableWWW.Post(url, form)
 			.Subscribe(data =>
 		           {
-					JsonData json = JsonMapper.ToObject(data);
+					LitJson.JsonData json = JsonMapper.ToObject(data);
 					int statusCode = (int)json["status_code"];
 					if(statusCode == 0)
 					{
@@ -130,7 +130,7 @@ public class PurchaseMessageManage : UIEntity
 		ObservableWWW.Post(url, form)
 			.Subscribe(data =>
 		           {
-					JsonData json = JsonMapper.ToObject(data);
+					LitJson.JsonData json = JsonMapper.ToObject(data);
 					int statusCode = (int)json["status_code"];
 					if(statusCode == 0)
 					{

@@ -22,7 +22,7 @@ public class SecurityCheck : MonoBehaviour
 			ObservableWWW.Get(UrlManager.CHINESE_ALIPAY_GET_ACTIVATION)
 				.Subscribe( data => 
 			          	 {
-							JsonData json = JsonMapper.ToObject(data);
+							LitJson.JsonData json = JsonMapper.ToObject(data);
 							int statusCode = (int)json["status_code"];
 							if(statusCode == 0)
 							{
@@ -53,7 +53,7 @@ public class SecurityCheck : MonoBehaviour
 		ObservableWWW.Get(url)
 			.Subscribe( data => 
 			           {
-						JsonData json = JsonMapper.ToObject(data);
+						LitJson.JsonData json = JsonMapper.ToObject(data);
 						int statusCode = (int)json["status_code"];
 						if(statusCode == 0)
 						{

@@ -6,13 +6,15 @@
 /// </summary>
 public enum MaskType{
 	Rectangle,
-	Texture
+	Texture,
+	Rect = Rectangle
 }
 
 public enum DistributionType{
 	APPSTORE,
 	UNLOCK,
-	SELLCHECK
+	SELLCHECK,
+	SELLCOPY
 }
 
 public enum JsonType {
@@ -20,7 +22,8 @@ public enum JsonType {
 	OBJECT,
 	STRING,
 	NUMBER,
-	BOOL
+	BOOL,
+	NULL
 }
 
 public enum ButtonAnimationType{
@@ -48,7 +51,8 @@ public enum ImageLastFrame{
 
 public enum ImageLoopType{
 	ABAB,
-	ABBA
+	ABBA,
+	AB = ABAB
 }
 
 
@@ -65,7 +69,8 @@ public enum SceneChageEffect{
 public enum ButtonAppearance{
 	Texture,
 	Model,
-	Empty
+	Empty,
+	Image = Texture
 }
 
 public enum TextFieldAlignment{
@@ -84,14 +89,6 @@ public enum MenuState{
 	none,
 	normal,
 	show
-}
-
-public enum QuadrantLayout
-{
-	Quadrant1,
-	Quadrant2,
-	Quadrant3,
-	Quadrant4
 }
 
 /// <summary>
@@ -161,24 +158,21 @@ public enum AnimatorEaseType{
 
 public enum FontShaderType{
 	Normal,
-	Shadow
+	Shadow,
+	Default = Normal
 }
 
 public enum MeshType{
 	Normal,
 	Extendable,
 	Ellipse,
-	Sprite
+	Sprite,
+	Rectangle = Normal
 }
 
 public enum HttpSendType {
 	Post,
 	Get
-}
-
-public enum AboutViewLanguage{
-	CN,
-	EN
 }
 
 namespace Belvator.Message
