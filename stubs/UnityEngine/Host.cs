@@ -29,6 +29,11 @@ namespace UnityEngine {
 			}
 		}
 
+		// An object of the scene by name or path, inactive ones too.
+		public static GameObject FindAny(string name) {
+			return World.Find(name, true);
+		}
+
 		public static void LoadScene(string name) {
 			World.LoadScene(name);
 		}

@@ -18,7 +18,7 @@ namespace UnityEngine {
 
 		public Quaternion localRotation {
 			get { return _localRotation; }
-			set { _localRotation = value; }
+			set { _localRotation = value.normalized; }
 		}
 
 		public Vector3 localScale {
@@ -49,7 +49,7 @@ namespace UnityEngine {
 
 		public Quaternion rotation {
 			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
-			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+			set { _localRotation = (_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value).normalized; }
 		}
 
 		public Vector3 eulerAngles {

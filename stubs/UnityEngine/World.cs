@@ -147,11 +147,11 @@ namespace UnityEngine {
 			invokes.RemoveAll(i => i.owner == (object)mb);
 		}
 
-		internal static GameObject Find(string name) {
+		internal static GameObject Find(string name, bool includeInactive = false) {
 			bool anchored = name.StartsWith("/");
 			string[] parts = name.TrimStart('/').Split('/');
 			foreach (GameObject go in SceneObjects()) {
-				if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
+				if (go.name != parts[parts.Length - 1] || !includeInactive && !go.activeInHierarchy) continue;
 				Transform t = go.transform;
 				int i = parts.Length - 2;
 				for (; i >= 0; i--) {

@@ -100,7 +100,7 @@ namespace UnityEngine {
 				// cos X from the row it scales; atan2 keeps X accurate close to +-90 where asin is not.
 				double cosX = Math.Sqrt(m10 * m10 + m11 * m11);
 				double ax = Math.Atan2(-m12, cosX), ay, az;
-				if (cosX > 2.5e-4) {
+				if (cosX > 5e-6) {
 					ay = Math.Atan2(m02, m22);
 					az = Math.Atan2(m10, m11);
 				} else {
