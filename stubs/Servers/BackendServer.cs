@@ -24,9 +24,7 @@ namespace StandIn.Servers
 		const string Json = "application/json; charset=utf-8";
 		const string GiftIconKey = "activity/gift.png";
 		static readonly byte[] giftIcon = BlankPng(64, 64);
-
-		static BackendServer shared;
-		static readonly object sharedLock = new object();
+		static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		readonly object gate = new object();
 		TcpListener listener;
@@ -34,19 +32,6 @@ namespace StandIn.Servers
 
 		/// <summary>"http://127.0.0.1:PORT" while the server runs.</summary>
 		public string BaseUrl { get; private set; }
-
-		/// <summary>Starts the process-wide server on first call and returns its base URL.</summary>
-		public static string StartShared()
-		{
-			lock (sharedLock)
-			{
-				if (shared == null)
-				{
-					shared = new BackendServer();
-				}
-				return shared.Start();
-			}
-		}
 
 		/// <summary>Listens on 127.0.0.1 on a free port; returns the base URL. Idempotent.</summary>
 		public string Start()
@@ -245,7 +230,7 @@ namespace StandIn.Servers
 
 		static Response JsonResponse(object value, string summary)
 		{
-			return new Response(200, Json, JsonSerializer.SerializeToUtf8Bytes(value), summary);
+			return new Response(200, Json, JsonSerializer.SerializeToUtf8Bytes(value, jsonOptions), summary);
 		}
 
 		static byte[] BlankPng(int width, int height)

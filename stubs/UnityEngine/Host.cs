@@ -46,12 +46,6 @@ namespace UnityEngine {
 			for (int i = Mathf.Max(1, Mathf.RoundToInt(seconds / FrameTime)); i > 0; i--) World.Step(FrameTime);
 		}
 
-		// Destroys every object, kept ones too, and forgets pending coroutines, invokes and messages.
-		public static void Reset() {
-			World.Reset();
-			Input.Reset();
-		}
-
 		// The touches the scripts see during the next frame.
 		public static void SetTouches(params Touch[] touches) {
 			Input.queuedTouches = touches;

@@ -69,14 +69,6 @@ namespace UnityEngine {
 			current = new Touch[0];
 			keysDown.Clear();
 		}
-
-		internal static void Reset() {
-			EndFrame();
-			queuedTouches = null;
-			queuedKeys.Clear();
-			GUI.typed.Clear();
-			TouchScreenKeyboard.opened = null;
-		}
 	}
 
 	public enum TouchScreenKeyboardType {

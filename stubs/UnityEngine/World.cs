@@ -424,19 +424,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Reset() {
-			foreach (GameObject go in SceneObjects()) {
-				if (go.transform._parent == null) DestroyNow(go);
-			}
-			objects.Clear();
-			destroyQueue.Clear();
-			coroutines.Clear();
-			invokes.Clear();
-			nativeMessages.Clear();
-			sceneLoads.Clear();
-			quitRequested = quitDone = false;
-		}
-
 		// ---- Instantiate ----
 
 		internal static Object Instantiate(Object original) {

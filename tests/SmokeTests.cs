@@ -1,0 +1,9 @@
+using Xunit;
+
+public class SmokeTests {
+	[Fact]
+	public void FlipGameStarts() {
+		Support.Load("FlipGameScene");
+		Assert.True(Support.Printed("[sound] play title"));
+	}
+}
