@@ -2,7 +2,7 @@
 // https really request, with the form's fields and files and the given headers. The setting
 // STANDIN_SERVER (e.g. http://127.0.0.1:8089) sends every http/https request there instead, with the
 // same path and query and the URL's host in the Host header. A frame waits for the requests started
-// before it, so a run repeats whatever the network's speed.
+// before it, so a run repeats whatever the network's speed. With the network off they fail at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +30,10 @@ namespace UnityEngine {
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
 			this.url = url;
 			if (url.StartsWith("http://") || url.StartsWith("https://")) {
+				if (Application.internetReachability == NetworkReachability.NotReachable) {
+					_error = "Unable to resolve host: no network";
+					return;
+				}
 				request = Task.Run(() => Send(postData, headers));
 				lock (pending) pending.Add(request);
 				return;
