@@ -1,5 +1,5 @@
-// Job 15, page locks and the free code: the code prompt from page 3, the purchase tip from page 5,
-// the menu's locked covers, UpdateLock. The code the game compares against is never typed here.
+// Job 15, page locks and the free code: the code prompt from page 3 and the menu's locked covers.
+// The code check stays in force: neither the code nor its saved record is ever given here.
 using UnityEngine;
 using Xunit;
 
@@ -50,29 +50,5 @@ public class PageLockTests {
 		Assert.True(Host.FindAny("PurchaseTip").activeSelf);
 		Assert.True(Host.FindAny("menu").activeSelf);
 		Assert.False(Support.Printed("[sound] play voice_5_1_en") || Support.Printed("[sound] play voice_6_1_en"));
-	}
-
-	// After the free code (its record, not the code) the start unlocks covers 7-8 and drops the free
-	// cover; the pages pass 3 and 4, and from page 5 the purchase tip shows until its back button.
-	[Fact]
-	public void PurchaseTipFromPage5AfterTheFreeCode() {
-		Support.Load("FlipGameScene");
-		AppPrefs.SetBool("IsGetFree", true);
-		Host.LoadScene("FlipGameScene");
-		Host.Run(1);
-		Assert.False(Lock(7).activeSelf || Lock(8).activeSelf);
-		Assert.True(Lock(4).activeSelf);
-		Assert.Null(Host.FindAny("Grid/free"));
-		Assert.Equal(261 * 9, ((RectTransform)Host.FindAny("Grid").transform).sizeDelta.y);
-
-		GameObject tip = Host.FindAny("PurchaseTip");
-		TurnTo(5);
-		Assert.True(Support.Printed("[sound] play voice_5_1_en"));
-		Assert.False(tip.activeSelf || Host.FindAny("QcodeTip").activeSelf);
-		Support.Do("send FlipGame nextButtonPressed");
-		Assert.True(tip.activeSelf && SWMain.locked);
-		Assert.False(Support.Printed("[sound] play voice_6_1_en"));
-		Support.Do("send FlipGame OnButtonClick purchaseTipBack");
-		Assert.False(tip.activeSelf || SWMain.locked);
 	}
 }
