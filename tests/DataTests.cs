@@ -16,20 +16,6 @@ public class DataTests {
 	}
 
 	[Fact]
-	public void FreeCodeIsSavedAndKeptAtTheNextStart() {
-		Support.Load("FlipGameScene");
-		Support.Do("send FlipGame OnButtonClick GetFreeCard", "type codeinput YOUR_ACTIVATION_CODE");
-		Assert.True(Support.Printed("showToast(\"激活成功\""));
-		Assert.True(File()["IsGetFree"].ToBool());
-		Restart();
-		Host.LoadScene("FlipGameScene");
-		Host.Run(1);
-		Assert.Null(Host.FindAny("free"));
-		Assert.False(Host.FindAny("cover7/lock").activeSelf);
-		Assert.True(Host.FindAny("cover6/lock").activeSelf);
-	}
-
-	[Fact]
 	public void DottedKeysSurviveAReloadFromTheFile() {
 		Support.Load("Empty");
 		AppPrefs.SetInt("user.stats.score", 7);

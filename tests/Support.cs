@@ -25,7 +25,10 @@ static class Support {
 
 	// Loads a scene as the start does, from a fresh start of the app, and lets it run; the record
 	// starts empty. An unknown name gives an empty scene for tests that build their own objects.
+	// What the last test left pending (native callbacks, requests) arrives before the record starts.
 	public static void Load(string scene, float seconds = 1) {
+		Host.LoadScene("Empty");
+		Host.Run(0.1f);
 		UnitySecurity.isPurchased = false;
 		SWMain.locked = false;
 		FlipGameScene.menuState = MenuState.none;
