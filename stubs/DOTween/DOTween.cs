@@ -9,7 +9,8 @@ namespace DG.Tweening
 	public delegate void TweenCallback();
 
 	/// <summary>
-	/// Linear, then Penner's ten families (Sine ... Bounce) each as In, Out and InOut.
+	/// Linear, then Penner's ten families (Sine ... Bounce) each as In, Out and InOut, numbered as
+	/// HOTween's EaseType, whose equations both stand-ins share.
 	/// </summary>
 	public enum Ease
 	{

@@ -39,7 +39,7 @@ namespace DG.Tweening.Core
 
 		internal override void Render(int loop, float position)
 		{
-			float ratio = duration > 0 ? EaseCurves.Evaluate(ease, position / duration) : 1f;
+			float ratio = duration > 0 ? Holoville.HOTween.Core.Easing.Evaluate((Holoville.HOTween.EaseType)ease, position / duration) : 1f;
 			setter(plugin.Lerp(startValue, changeTo, ratio));
 		}
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the HOTween tweening library: Robert Penner's easing equations, on a time and a
-// value that both run from 0 to 1.
+// value that both run from 0 to 1. The DOTween stand-in eases with them too.
 using System;
 
 namespace Holoville.HOTween.Core
