@@ -80,7 +80,7 @@ public class SWAnimator : ScriptableObject
 		{
 			SWAnimatorCleaner sac = bindGameObject.AddComponent<SWAnimatorCleaner>();
 			sac.sequence = sequence;
-			sac.killTime = duration * loops;
+			sac.killTime = duration * 2 * loops;
 		}
 		
 		return sequence;

@@ -61,6 +61,15 @@ public class AnimationTests {
 		Host.Run(0.3f);
 		Assert.Equal(boundScale, bound.localScale.x);
 		Assert.Equal(playerScale, player.localScale.x);
+
+		// A repeat plays all its loops, there and back each, before its cleaner goes.
+		GameObject counted = new GameObject("counted");
+		SWAnimator.DoRepeatAnimation(counted.transform, counted, "localScale", Vector3.one, Vector3.one * 2, 0.1f, 3);
+		Host.Run(0.5f);
+		Assert.Equal(2, counted.transform.localScale.x, 1);
+		Host.Run(0.2f);
+		Assert.Equal(1, counted.transform.localScale.x, 1);
+		Assert.Null(counted.GetComponent<SWAnimatorCleaner>());
 	}
 
 	[Fact]

@@ -66,6 +66,13 @@ public class BridgeTests {
 		UIMessageDispatcher.Instance.SendMessage(UIMessageID.AndroidPush_TOKEN, null, "c");
 		UIMessageDispatcher.Instance.SendMessage(UIMessageID.AndroidPush_TOKEN, second, "d");
 		Assert.Equal(new[] { "refuses:b", "all:b", "first:c", "second:c", "second:d" }, Ear.Heard);
+		Ear.Heard.Clear();
+		Ear.Make("leader", UIMessageID.AndroidAudioUtil_PLAY_COMPLETED, 4, UIEntity.UIBlockType.BlockLower);
+		Ear.Make("peer", UIMessageID.AndroidAudioUtil_PLAY_COMPLETED, 4);
+		UIMessageDispatcher.Instance.SendMessage(UIMessageID.AndroidAudioUtil_PLAY_COMPLETED, null, "e");
+		UIMessageDispatcher.Instance.PostMessage(UIMessageID.AndroidAudioUtil_PLAY_COMPLETED, null, "f");
+		Host.Step();
+		Assert.Equal(new[] { "leader:e", "peer:e", "leader:f", "peer:f" }, Ear.Heard);
 	}
 
 	[Fact]

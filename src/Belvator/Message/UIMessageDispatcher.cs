@@ -108,6 +108,7 @@ namespace Belvator.Message
                                 return;
                             }
                         }
+                        return;
                     }
                 }
             }
@@ -158,6 +159,7 @@ namespace Belvator.Message
                                 return;
                             }
                         }
+                        return;
                     }
                 }
                 
