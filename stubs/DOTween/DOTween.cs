@@ -2,6 +2,7 @@
 // setter, Sequence) and the enums and callback type the tweens take.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
+using Tweening;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -75,12 +76,14 @@ namespace DG.Tweening
 
 	public static class DOTween
 	{
+		internal static readonly TweenUpdater updater = new TweenUpdater("[DOTween]");
+
 		/// <summary>
 		/// Sets up the object that drives the tweens; the settings change nothing here.
 		/// </summary>
 		public static void Init(bool recycleAllByDefault = false, bool useSafeMode = true, LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly)
 		{
-			DOTweenComponent.Create();
+			updater.Create();
 		}
 
 		public static TweenerCore<float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)

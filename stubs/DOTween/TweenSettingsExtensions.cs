@@ -1,5 +1,7 @@
 // Stand-in for the DOTween tweening library: the chained settings of a tween or sequence (ease,
 // loops, relative end value, delay, completion callback).
+using System;
+
 namespace DG.Tweening
 {
 	public static class TweenSettingsExtensions
@@ -15,8 +17,7 @@ namespace DG.Tweening
 		/// </summary>
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
 		{
-			t.loops = loops == 0 ? 1 : loops;
-			t.loopType = loopType;
+			t.SetLoops(loops, loopType == LoopType.Yoyo);
 			return t;
 		}
 
@@ -40,7 +41,7 @@ namespace DG.Tweening
 		/// </summary>
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
-			t.onComplete = action;
+			t.onComplete = action == null ? null : new Action(action);
 			return t;
 		}
 	}

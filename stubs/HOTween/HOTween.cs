@@ -2,6 +2,7 @@
 // object's properties or fields and kill them, with the ease and loop enums they take.
 using System;
 using Holoville.HOTween.Core;
+using Tweening;
 
 namespace Holoville.HOTween
 {
@@ -56,6 +57,8 @@ namespace Holoville.HOTween
 
 	public static class HOTween
 	{
+		internal static readonly TweenUpdater updater = new TweenUpdater("HOTween");
+
 		/// <summary>
 		/// Tweens the target's property or field from its value when the tween starts to endVal.
 		/// </summary>
@@ -67,7 +70,7 @@ namespace Holoville.HOTween
 		public static Tweener To(object target, float duration, TweenParms parms)
 		{
 			Tweener tweener = new Tweener(target, duration, parms, false);
-			HOTweenComponent.Register(tweener);
+			updater.Register(tweener);
 			return tweener;
 		}
 
@@ -77,7 +80,7 @@ namespace Holoville.HOTween
 		public static Tweener From(object target, float duration, TweenParms parms)
 		{
 			Tweener tweener = new Tweener(target, duration, parms, true);
-			HOTweenComponent.Register(tweener);
+			updater.Register(tweener);
 			return tweener;
 		}
 
@@ -87,12 +90,12 @@ namespace Holoville.HOTween
 		public static int Kill()
 		{
 			int count = 0;
-			foreach(ABSTweenComponent tween in HOTweenComponent.Running())
+			foreach(Timeline tween in updater.Running())
 			{
 				tween.Kill();
 				count++;
 			}
-			HOTweenComponent.RemoveKilled();
+			updater.RemoveKilled();
 			return count;
 		}
 
@@ -118,7 +121,7 @@ namespace Holoville.HOTween
 			}
 			else
 			{
-				foreach(ABSTweenComponent tween in HOTweenComponent.Running())
+				foreach(Timeline tween in updater.Running())
 				{
 					if(tween.HasTarget(target))
 					{
@@ -127,7 +130,7 @@ namespace Holoville.HOTween
 					}
 				}
 			}
-			HOTweenComponent.RemoveKilled();
+			updater.RemoveKilled();
 			return count;
 		}
 	}

@@ -9,7 +9,6 @@ namespace Holoville.HOTween
 {
 	public class Tweener : ABSTweenComponent
 	{
-		readonly object target;
 		readonly EaseType easeType;
 		readonly List<PropertyPlugin> plugins = new List<PropertyPlugin>();
 
@@ -21,8 +20,8 @@ namespace Holoville.HOTween
 			this.target = target;
 			this.duration = Math.Max(0f, duration);
 			easeType = parms.easeType;
-			onComplete = parms.onComplete;
-			SetLoops(parms.loops, parms.loopType);
+			onComplete = parms.onComplete == null ? null : new Action(parms.onComplete);
+			SetLoops(parms.loops, parms.loopType == LoopType.Yoyo);
 			foreach(KeyValuePair<string, object> prop in parms.props)
 			{
 				PropertyPlugin plugin = PropertyPlugin.Create(target, prop.Key, prop.Value, isFrom);
@@ -48,16 +47,6 @@ namespace Holoville.HOTween
 			{
 				plugin.Apply(ratio);
 			}
-		}
-
-		internal override bool HasTarget(object target)
-		{
-			return ReferenceEquals(this.target, target);
-		}
-
-		internal override bool IsTargetDestroyed()
-		{
-			return IsDestroyed(target);
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace DG.Tweening.Core
 			this.endValue = endValue;
 			this.duration = duration > 0 ? duration : 0;
 			this.plugin = plugin;
-			DOTweenComponent.Register(this);
+			DOTween.updater.Register(this);
 		}
 
 		internal override void Startup()
