@@ -47,10 +47,6 @@ namespace UnityEngine {
 			get { return true; }
 		}
 
-		public static bool isEditor {
-			get { return false; }
-		}
-
 		// The game's src folder, found above the running program.
 		public static string dataPath {
 			get {
@@ -163,10 +159,6 @@ namespace UnityEngine {
 		public static float Range(float min, float max) {
 			return min + (float)random.NextDouble() * (max - min);
 		}
-
-		public static float value {
-			get { return (float)random.NextDouble(); }
-		}
 	}
 
 	public static class Resources {
@@ -264,27 +256,6 @@ namespace UnityEngine {
 		public static float GetFloat(string key, float defaultValue = 0) {
 			string v = Get(key, "f:");
 			return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
-		}
-
-		public static void SetInt(string key, int value) {
-			Set(key, "i:" + value);
-		}
-
-		public static int GetInt(string key, int defaultValue = 0) {
-			string v = Get(key, "i:");
-			return v == null ? defaultValue : int.Parse(v);
-		}
-
-		public static bool HasKey(string key) {
-			return Prefs.ContainsKey(key);
-		}
-
-		public static void DeleteAll() {
-			Prefs.Clear();
-			File.WriteAllText(loadedFrom, "{}");
-		}
-
-		public static void Save() {
 		}
 	}
 

@@ -96,9 +96,5 @@ namespace UnityEngine {
 		public static SystemLanguage SystemLanguage {
 			set { Application.systemLanguage = value; }
 		}
-
-		public static void Seed(int seed) {
-			Random.random = new System.Random(seed);
-		}
 	}
 }

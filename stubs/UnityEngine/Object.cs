@@ -76,11 +76,6 @@ namespace UnityEngine {
 			}
 			return found.ToArray();
 		}
-
-		public static T FindObjectOfType<T>() where T : Object {
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 
 	public enum SendMessageOptions {
@@ -294,10 +289,6 @@ namespace UnityEngine {
 				World.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled {
-			get { return _enabled && _go.activeInHierarchy; }
-		}
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -351,14 +342,6 @@ namespace UnityEngine {
 
 		public void CancelInvoke(string methodName) {
 			World.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName) {
-			return World.invokes.Exists(i => i.owner == (object)this && i.method == methodName);
-		}
-
-		public static void print(object message) {
-			Debug.Log(message);
 		}
 	}
 

@@ -123,10 +123,6 @@ namespace UnityEngine {
 		public float GetFloat(string propertyName) {
 			return floats.TryGetValue(propertyName, out float v) ? v : 0;
 		}
-
-		public bool HasProperty(string propertyName) {
-			return floats.ContainsKey(propertyName);
-		}
 	}
 
 	public enum TextureFormat {
@@ -177,10 +173,6 @@ namespace UnityEngine {
 			if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color;
 		}
 
-		public Color GetPixel(int x, int y) {
-			return pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
-		}
-
 		public void Apply() {
 		}
 
@@ -228,16 +220,8 @@ namespace UnityEngine {
 	}
 
 	public class Sprite : Object {
-		public Texture2D texture { get; private set; }
-		public Rect textureRect { get; private set; }
-
-		public Rect rect {
-			get { return textureRect; }
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-			return new Sprite { texture = texture, textureRect = rect, name = texture.name };
-		}
+		public Texture2D texture { get; }
+		public Rect textureRect { get; }
 	}
 
 	public class Font : Object {

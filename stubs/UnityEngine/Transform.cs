@@ -131,13 +131,6 @@ namespace UnityEngine {
 			return Find(path);
 		}
 
-		public bool IsChildOf(Transform other) {
-			for (Transform t = this; t != null; t = t._parent) {
-				if (t == other) return true;
-			}
-			return false;
-		}
-
 		public IEnumerator GetEnumerator() {
 			return children.ToArray().GetEnumerator();
 		}
