@@ -1,68 +1,13 @@
-// Part of the stand-in for the Unity engine: Rect, an axis-aligned 2D rectangle (x, y, width, height).
-using System;
-using System.Globalization;
-
+// Part of the stand-in for the Unity engine: Rect, a rectangle on the screen or in a texture.
 namespace UnityEngine {
-	public struct Rect : IEquatable<Rect> {
-		float m_X;
-		float m_Y;
-		float m_Width;
-		float m_Height;
+	public struct Rect {
+		public float x, y, width, height;
 
 		public Rect(float x, float y, float width, float height) {
-			m_X = x;
-			m_Y = y;
-			m_Width = width;
-			m_Height = height;
-		}
-
-		public float x { get { return m_X; } set { m_X = value; } }
-		public float y { get { return m_Y; } set { m_Y = value; } }
-		public float width { get { return m_Width; } set { m_Width = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-
-		// Setting a side moves only that side; the opposite one stays put.
-		public float xMin { get { return m_X; } set { float oldXMax = xMax; m_X = value; m_Width = oldXMax - m_X; } }
-		public float yMin { get { return m_Y; } set { float oldYMax = yMax; m_Y = value; m_Height = oldYMax - m_Y; } }
-		public float xMax { get { return m_X + m_Width; } set { m_Width = value - m_X; } }
-		public float yMax { get { return m_Y + m_Height; } set { m_Height = value - m_Y; } }
-
-		public Vector2 position {
-			get { return new Vector2(m_X, m_Y); }
-			set { m_X = value.x; m_Y = value.y; }
-		}
-
-		public Vector2 size {
-			get { return new Vector2(m_Width, m_Height); }
-			set { m_Width = value.x; m_Height = value.y; }
-		}
-
-		public Vector2 center {
-			get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); }
-			set { m_X = value.x - m_Width / 2f; m_Y = value.y - m_Height / 2f; }
-		}
-
-		// Inclusive of the min sides, exclusive of the max sides.
-		public bool Contains(Vector2 point) {
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point) {
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
-		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
-
-		public bool Equals(Rect other) {
-			return m_X.Equals(other.m_X) && m_Y.Equals(other.m_Y) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
-		}
-
-		public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
-		public override int GetHashCode() { return HashCode.Combine(m_X, m_Y, m_Width, m_Height); }
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_X, m_Y, m_Width, m_Height);
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
 		}
 	}
 }
