@@ -3,6 +3,7 @@
 // and block type.
 using System.Collections.Generic;
 using System.Linq;
+using Belvator.AndroidBridge;
 using Belvator.Message;
 using UnityEngine;
 using Xunit;
@@ -73,6 +74,23 @@ public class BridgeTests {
 		UIMessageDispatcher.Instance.PostMessage(UIMessageID.AndroidAudioUtil_PLAY_COMPLETED, null, "f");
 		Host.Step();
 		Assert.Equal(new[] { "leader:e", "peer:e", "leader:f", "peer:f" }, Ear.Heard);
+	}
+
+	// The device answers through the object and method the bridge gave it.
+	[Fact]
+	public void MiTvLoginAndPayResultsReachTheGame() {
+		Support.Load("FlipGameScene");
+		Ear.Heard.Clear();
+		Ear.Make("login", UIMessageID.AndroidMiTvAppLogin_SUCCESS, 1);
+		Ear.Make("pay", UIMessageID.AndroidMiTvAppPay_SUCCESS, 1);
+		AndroidMiTvAppLogin login = AndroidMiTvAppLogin.Instance;
+		login.RequestMiLogin();
+		AndroidMiTvPayKaraoke.CreateOrderAndPay("o1", "song", 600, "desc", "x");
+		AndroidMiTvAppPay pay = AndroidMiTvAppPay.Instance;
+		Host.SendNativeMessage(login.GetGameObjectName(), login.GetCallbackMethodName(), "AndroidMiTvAppLogin-##-SUCCESS-##-u1");
+		Host.SendNativeMessage(pay.GetGameObjectName(), pay.GetCallbackMethodName(), "AndroidMiTvAppPay-##-SUCCESS-##-o1");
+		Host.Run(0.1f);
+		Assert.Equal(new[] { "login:u1", "pay:o1" }, Ear.Heard);
 	}
 
 	[Fact]

@@ -17,6 +17,7 @@ namespace Belvator.AndroidBridge
             try
             {
                 this.bridgeObj = new AndroidJavaObject(AndroidPackageManager.XIAO_MI + ".AndroidMiTvAppLogin");
+                this.Init ();
             }
             catch(System.Exception e){
                 AndroidToastUtil.Instance.MakeToastDebug("Exception"+e.Message,AndroidToastUtil.Duration.LENGTH_LONG);

@@ -22,6 +22,7 @@ namespace Belvator.AndroidBridge
             try
             {
                 this.bridgeObj = new AndroidJavaObject(AndroidPackageManager.XIAO_MI + ".AndroidMiTvAppPay");
+                this.Init ();
             }
             catch(System.Exception e){
                 AndroidToastUtil.Instance.MakeToastDebug("Exception"+e.Message,AndroidToastUtil.Duration.LENGTH_LONG);

@@ -14,7 +14,7 @@ namespace Belvator.AndroidBridge
         {
             try
             {
-                AndroidMiTvAppPay.Instance.SetGameObjectName ("AndroidBridgeGameObject");
+                AndroidMiTvAppPay.Instance.SetGameObjectName (AndroidInterfaceBridge.androidBridgeObjectName);
                 AndroidMiTvAppPay.Instance.CreateOrderAndPay (MI_APP_ID, custOrderId, productName, price, orderDesc, extra);
             }
             catch(System.Exception e){
