@@ -12,7 +12,6 @@ public class DeviceTests {
 	[Fact]
 	public void EveryWrapperCallReachesTheDevice() {
 		Support.Load("FlipGameScene");
-		Dictionary<string, string> args = new Dictionary<string, string> { { "level", "1" } };
 		var calls = new (Action call, string shown)[] {
 			(() => AndroidAlipayAuth.Instance.login("auth"), Pkg + "pay.alipay.AndroidAlipayAuth.login(\"auth\")"),
 			(() => AndroidAlipayPay.Instance.pay("order"), Pkg + "pay.alipay.AndroidAlipayPay.pay(\"order\")"),
@@ -33,9 +32,7 @@ public class DeviceTests {
 			(() => AndroidMiTvAppStatistics.Instance.InitializeMiStat("id", "key", "ch"), Pkg + "xiaomi.AndroidMiTvAppStatistics.initializeMiStat(\"id\", \"key\", \"ch\")"),
 			(() => AndroidMiTvAppStatistics.Instance.RecordPageStart("Main"), Pkg + "xiaomi.AndroidMiTvAppStatistics.recordPageStart(\"Main\")"),
 			(() => AndroidMiTvAppStatistics.Instance.RecordCountEvent("c", "k"), Pkg + "xiaomi.AndroidMiTvAppStatistics.recordCountEvent(\"c\", \"k\")"),
-			(() => AndroidMiTvAppStatistics.Instance.RecordCountEvent("c", "k", args), Pkg + "xiaomi.AndroidMiTvAppStatistics.recordCountEvent(\"c\", \"k\", {level=1})"),
 			(() => AndroidMiTvAppStatistics.Instance.RecordCalculateEvent("c", "k", 7), Pkg + "xiaomi.AndroidMiTvAppStatistics.recordCalculateEvent(\"c\", \"k\", 7)"),
-			(() => AndroidMiTvAppStatistics.Instance.RecordCalculateEvent("c", "k", 7, args), Pkg + "xiaomi.AndroidMiTvAppStatistics.recordCalculateEvent(\"c\", \"k\", 7, {level=1})"),
 			(() => AndroidMiTvAppStatistics.Instance.RecordStringPropertyEvent("c", "p", "v"), Pkg + "xiaomi.AndroidMiTvAppStatistics.recordStringPropertyEvent(\"c\", \"p\", \"v\")"),
 			(() => AndroidMiTvAppStatistics.Instance.RecordNumericPropertyEvent("c", "p", "3"), Pkg + "xiaomi.AndroidMiTvAppStatistics.recordNumericPropertyEvent(\"c\", \"p\", \"3\")"),
 			(() => AndroidPermissionUtil.Instance.RecordAudio(), Pkg + "utils.AndroidPermissionUtil.recordAudio()"),
@@ -82,6 +79,19 @@ public class DeviceTests {
 		}
 		Assert.Equal("AndroidBridgeObject", AndroidAlipayPay.Instance.GetGameObjectName());
 		Assert.Equal("Bridge", AndroidAlipayAuth.Instance.GetCallbackMethodName());
+	}
+
+	// JNI takes no C# dictionary: the event's arguments go as a Java map.
+	[Fact]
+	public void EventArgumentsGoAsAJavaMap() {
+		Support.Load("FlipGameScene");
+		Dictionary<string, string> args = new Dictionary<string, string> { { "level", "1" }, { "page", "3" } };
+		AndroidMiTvAppStatistics.Instance.RecordCountEvent("c", "k", args);
+		AndroidMiTvAppStatistics.Instance.RecordCalculateEvent("c", "k", 7, args);
+		Assert.Equal(2, Support.Count("[device] java.util.HashMap.put(\"level\", \"1\")"));
+		Assert.Equal(2, Support.Count("[device] java.util.HashMap.put(\"page\", \"3\")"));
+		Assert.True(Support.Printed(Pkg + "xiaomi.AndroidMiTvAppStatistics.recordCountEvent(\"c\", \"k\", java.util.HashMap)"));
+		Assert.True(Support.Printed(Pkg + "xiaomi.AndroidMiTvAppStatistics.recordCalculateEvent(\"c\", \"k\", 7, java.util.HashMap)"));
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the Android device under the engine: AndroidJavaObject and AndroidJavaClass play the
-// app's Android side. Every call is shown with its class, method and arguments; typed calls answer
+// app's Android side. Every call is shown with its class, method and arguments (a Java object as its
+// class; a C# dictionary, which JNI cannot take, throws as on the device); typed calls answer
 // the type's default (false, 0, an empty string), so nothing reads as purchased. A bridge object
 // keeps the game-object and callback-method names it is given. Billing answers unpaid: Alipay's pay
 // calls back PAY_FAIL and its login calls back LOGIN_FAIL with 4000 (no Alipay client here). Callbacks
@@ -66,11 +67,8 @@ namespace UnityEngine {
 
 		static string Show(object a) {
 			if (a is string s) return "\"" + s + "\"";
-			if (a is IDictionary d) {
-				List<string> pairs = new List<string>();
-				foreach (DictionaryEntry e in d) pairs.Add(e.Key + "=" + e.Value);
-				return "{" + string.Join(", ", pairs) + "}";
-			}
+			if (a is AndroidJavaObject o) return o.className;
+			if (a is IDictionary) throw new Exception("JNI: Unknown argument type '" + a.GetType() + "'");
 			return a == null ? "null" : a.ToString();
 		}
 	}

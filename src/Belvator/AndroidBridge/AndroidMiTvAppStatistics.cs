@@ -70,7 +70,10 @@ namespace Belvator.AndroidBridge
         public void RecordCountEvent(string category, string key, Dictionary<string, string> args)
         {
             if (this.bridgeObj != null) {
-                this.bridgeObj.Call ("recordCountEvent", category, key, args);
+                AndroidJavaObject map = new AndroidJavaObject ("java.util.HashMap");
+                foreach (KeyValuePair<string, string> pair in args)
+                    map.Call<AndroidJavaObject> ("put", pair.Key, pair.Value);
+                this.bridgeObj.Call ("recordCountEvent", category, key, map);
             }
         }
 
@@ -86,7 +89,10 @@ namespace Belvator.AndroidBridge
         public void RecordCalculateEvent(string category, string key, long value, Dictionary<string, string> args)
         {
             if (this.bridgeObj != null) {
-                this.bridgeObj.Call ("recordCalculateEvent", category, key, value, args);
+                AndroidJavaObject map = new AndroidJavaObject ("java.util.HashMap");
+                foreach (KeyValuePair<string, string> pair in args)
+                    map.Call<AndroidJavaObject> ("put", pair.Key, pair.Value);
+                this.bridgeObj.Call ("recordCalculateEvent", category, key, value, map);
             }
         }
 
