@@ -19,7 +19,7 @@ public class DeviceTests {
 			(() => AndroidAudioUtil.Instance.PlayAudio("a.mp3"), Pkg + "utils.AndroidAudioUtil.playAudio(\"a.mp3\")"),
 			(() => AndroidAudioUtil.Instance.StopAudio(), Pkg + "utils.AndroidAudioUtil.stopAudio()"),
 			(() => AndroidAudioUtil.Instance.PauseAudio(), Pkg + "utils.AndroidAudioUtil.pauseAudio()"),
-			(() => AndroidAudioUtil.Instance.GetAudioLength("a.mp3"), Pkg + "utils.AndroidAudioUtil.getAudioLength()"),
+			(() => AndroidAudioUtil.Instance.GetAudioLength("a.mp3"), Pkg + "utils.AndroidAudioUtil.getAudioLength(\"a.mp3\")"),
 			(() => AndroidEncryptedSharedPreferencesUtil.Instance.PutString("k", "v"), Pkg + "utils.AndroidEncryptedSharedPreferencesUtil.putString(\"k\", \"v\")"),
 			(() => AndroidEncryptedSharedPreferencesUtil.Instance.GetString("k", "d"), Pkg + "utils.AndroidEncryptedSharedPreferencesUtil.getString(\"k\", \"d\")"),
 			(() => AndroidEncryptedSharedPreferencesUtil.Instance.PutBoolean("b", true), Pkg + "utils.AndroidEncryptedSharedPreferencesUtil.putBoolean(\"b\", True)"),

@@ -66,7 +66,7 @@ namespace Belvator.AndroidBridge
         public float GetAudioLength(string filePath)
 		{
 			if (bridgeObj != null)
-				return bridgeObj.CallStatic<float>("getAudioLength");
+				return bridgeObj.CallStatic<float>("getAudioLength", filePath);
 			return 0;
 		}
 			
