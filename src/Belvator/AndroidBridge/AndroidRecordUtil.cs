@@ -28,7 +28,7 @@ namespace Belvator.AndroidBridge
         public bool RequestRecordPermission()
         {
             if (this.bridgeObj != null) {
-                this.bridgeObj.CallStatic<bool> ("requestRecordPermission");
+                return this.bridgeObj.CallStatic<bool> ("requestRecordPermission");
             }
             return false;
         }
