@@ -40,7 +40,7 @@ namespace Belvator.AndroidBridge
         {
 			if (bridgeObj != null)
 				return bridgeObj.Call<string>("getString", key, defValue);
-			return String.Empty;
+			return defValue;
 		}
 
         public void PutBoolean(string key, bool value)
@@ -53,7 +53,7 @@ namespace Belvator.AndroidBridge
         {
 			if (bridgeObj != null)
 				return bridgeObj.Call<bool>("getBoolean", key, defValue);
-			return false;
+			return defValue;
         }
 
         #region Callback API (Message)
