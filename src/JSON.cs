@@ -262,7 +262,7 @@ public class JSON {
 							return string.Empty;
 						
 						
-						s.Append(char.ConvertFromUtf32((int)codePoint));
+						s.Append((char)codePoint);
 						
 						// skip 4 chars
 						index += 4;

@@ -10,6 +10,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -212,11 +213,12 @@ public class JsonData : IEnumerable {
 		SetString(c.ToString ());
 	}
 	/// <summary>
-	/// Stored as the Vector3.ToString text, such as (1.0, 2.0, 3.0), which ToVector3 parses back.
+	/// Stored in the Vector3.ToString form with every digit kept, such as (1.234, 2, 3), which
+	/// ToVector3 parses back.
 	/// </summary>
 	public JsonData(Vector3 vec3) {
 		type = JsonType.STRING;
-		SetString(vec3.ToString ());
+		SetString(string.Format(CultureInfo.InvariantCulture, "({0:R}, {1:R}, {2:R})", vec3.x, vec3.y, vec3.z));
 	}
 
 	/// <summary>
@@ -257,10 +259,10 @@ public class JsonData : IEnumerable {
 	// core
 	string _JsonEncode(JsonData jd) {
 		// Builds the text by recursive string concatenation, one element or member per line; a C#
-		// null child is written as null.
+		// null child or a node of type NULL is written as null.
 		string output = string.Empty;
 		
-		if (jd == null) {
+		if (jd == null || jd.type == JsonType.NULL) {
 			output += "null";
 		} else if (jd.type == JsonType.ARRAY) {
 			output += "[\n";
@@ -277,7 +279,7 @@ public class JsonData : IEnumerable {
 		} else if (jd.type == JsonType.OBJECT) {
 			output += "{\n";
 			foreach (string key in jd.objectData.Keys) {
-				output += "\"" + key + "\":" + _JsonEncode(jd[key]);
+				output += "\"" + key.Replace ("\\", "\\\\").Replace ("\n", "\\n").Replace ("\"", "\\\"") + "\":" + _JsonEncode(jd[key]);
 				// A comma follows every member; the final one is cut off below.
 				output += ",\n";
 			}
@@ -292,11 +294,11 @@ public class JsonData : IEnumerable {
 			// it.
 			if (jd.stringValue == null)
 				jd.stringValue = string.Empty;
-			// Newlines become \n escapes because the parser throws on a raw newline inside a
-			// string; quotes are escaped so the string does not end early.
-			output = output + "\"" + jd.stringValue.Replace ("\n", "\\n").Replace ("\"", "\\\"") + "\"";
+			// Backslashes are escaped first; newlines become \n escapes because the parser throws on
+			// a raw newline inside a string; quotes are escaped so the string does not end early.
+			output = output + "\"" + jd.stringValue.Replace ("\\", "\\\\").Replace ("\n", "\\n").Replace ("\"", "\\\"") + "\"";
 		} else if (jd.type == JsonType.NUMBER) {
-			output += jd.doubleValue;
+			output += jd.doubleValue.ToString(CultureInfo.InvariantCulture);
 		} else if (jd.type == JsonType.BOOL) {
 			if (jd.boolValue)
 				output += "true";
@@ -413,13 +415,14 @@ public class JsonData : IEnumerable {
 	
 	public T ToObject<T>() {
 		// T needs a public parameterless constructor. Members are matched by exact key name; keys
-		// with no public field or property of that name, and members of other types, are skipped.
+		// with no public field or property of that name, null values, and members of other types,
+		// are skipped.
 		T result = (T)Activator.CreateInstance(typeof(T));
 		
 		// fields
 		foreach (string key in keys) {
 			FieldInfo field = result.GetType().GetField(key);
-			if (field == null) {
+			if (field == null || this[key] == null) {
 				continue;
 			} else if (field.FieldType == typeof(string)) {
 				field.SetValue(result, this[key].ToString());
@@ -433,7 +436,7 @@ public class JsonData : IEnumerable {
 		// properties
 		foreach (string key in keys) {
 			PropertyInfo property = result.GetType().GetProperty(key);
-			if (property == null) {
+			if (property == null || this[key] == null) {
 				continue;
 			} else if (property.PropertyType == typeof(string)) {
 				property.SetValue(result, this[key].ToString(), null);
@@ -510,7 +513,7 @@ public class JsonData : IEnumerable {
 			stringValue = stringValue.Replace(" ", string.Empty);
 			// ","[0] is simply the comma character passed to Split.
 			string[] strArr = stringValue.Split(","[0]);
-			return new Color(float.Parse(strArr[0]), float.Parse(strArr[1]), float.Parse(strArr[2]), float.Parse(strArr[3]));
+			return new Color(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), float.Parse(strArr[2], CultureInfo.InvariantCulture), float.Parse(strArr[3], CultureInfo.InvariantCulture));
 		} 
 		throw new Exception("Value is not a Color");
 	}
@@ -521,7 +524,7 @@ public class JsonData : IEnumerable {
 			stringValue = stringValue.Replace(")", string.Empty);
 			stringValue = stringValue.Replace(" ", string.Empty);
 			string[] strArr = stringValue.Split(","[0]);
-			return new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), float.Parse(strArr[2]));
+			return new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), float.Parse(strArr[2], CultureInfo.InvariantCulture));
 		} 
 		throw new Exception("Value is not a Vector3");
 	}
@@ -530,7 +533,7 @@ public class JsonData : IEnumerable {
 		if (type == JsonType.NUMBER) {
 			return (float)doubleValue;
 		} else if (type == JsonType.STRING) {
-			return float.Parse(stringValue);
+			return float.Parse(stringValue, CultureInfo.InvariantCulture);
 		}
 		throw new Exception("Value is not a number");
 	}
@@ -538,7 +541,7 @@ public class JsonData : IEnumerable {
 		if (type == JsonType.NUMBER) {
 			return doubleValue;
 		} else if (type == JsonType.STRING) {
-			return double.Parse(stringValue);
+			return double.Parse(stringValue, CultureInfo.InvariantCulture);
 		}
 		throw new Exception("Value is not a number");
 	}

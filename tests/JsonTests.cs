@@ -1,6 +1,7 @@
 // Job 11: the game's JSON parser and JsonData (parse, encode, convert, files, resources), and the
 // SellCheckJson.JsonData the activation code builds and encodes.
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -109,6 +110,38 @@ public class JsonTests {
 		Assert.False(jd["paid"].ToBool());
 		Assert.Equal(new[] { "b", "d" }, jd["list"].ToStringArray());
 		Assert.Equal(12.5f, form["price"].ToFloat());
+	}
+
+	[Fact]
+	public void PairsBackslashesNullsAndVectorsSurvive() {
+		Support.Load("Empty");
+		Assert.Equal("\U0001F600", JSON.JsonDecode("\"\\ud83d\\ude00\"").ToString());
+		JsonData jd = new JsonData(JsonType.OBJECT);
+		jd["path"] = new JsonData("C:\\dir\\");
+		jd["none"] = new JsonData(JsonType.NULL);
+		jd["at"] = new JsonData(new Vector3(1.234f, -0.05f, 3));
+		JsonData back = JSON.JsonDecode(jd.JsonEncode());
+		Assert.Equal("C:\\dir\\", back["path"].ToString());
+		Assert.True(back.ContainsKey("none"));
+		Assert.Equal(new Vector3(1.234f, -0.05f, 3), back["at"].ToVector3());
+		Assert.Equal(2, JSON.JsonDecode("{\"title\":null,\"count\":2}").ToObject<Record>().count);
+	}
+
+	[Fact]
+	public void CommaDecimalCultureKeepsNumbersAndColors() {
+		Support.Load("Empty");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try {
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			JsonData jd = new JsonData(JsonType.OBJECT);
+			jd["size"] = new JsonData(1.5);
+			jd["color"] = new JsonData(new Color(0.5f, 0.25f, 1, 1));
+			JsonData back = JSON.JsonDecode(jd.JsonEncode());
+			Assert.Equal(1.5, back["size"].ToDouble());
+			Assert.Equal(new Color(0.5f, 0.25f, 1, 1), back["color"].ToColor());
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	public enum LoopKind {
