@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 
 namespace SellCheckJson
 {
@@ -97,7 +98,7 @@ namespace SellCheckJson
             }else if (jd.type == JsonType.OBJECT ) {
                 ret += "{\n";
                 foreach (string key in jd.objectData.Keys) {
-                    ret += "\"" + key + "\":";
+                    ret += "\"" + key.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\"", "\\\"") + "\":";
                     ret += _JsonEncode(jd[key]);
                     ret += ",\n";
                 }
@@ -106,9 +107,9 @@ namespace SellCheckJson
                 }
                 ret += "}\n";
             }else if (jd.type == JsonType.STRING ) {
-                ret += "\"" + jd.stringValue + "\"";
+                ret += "\"" + (jd.stringValue ?? string.Empty).Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\"", "\\\"") + "\"";
             }else if (jd.type == JsonType.NUMBER ) {
-                ret += jd.doubleValue;
+                ret += jd.doubleValue.ToString(CultureInfo.InvariantCulture);
             }else if (jd.type == JsonType.BOOL) {
                 if (jd.boolValue) {
                     ret += "true";
@@ -121,7 +122,7 @@ namespace SellCheckJson
 
         public int Count {
             get {
-                return _Count;
+                return type == JsonType.OBJECT ? objectData.Count : _Count;
             }
         }
 
@@ -256,7 +257,7 @@ namespace SellCheckJson
             if(type == JsonType.NUMBER)
                 return (float)doubleValue;
             else if (type == JsonType.STRING)
-                return float.Parse(stringValue);
+                return float.Parse(stringValue, CultureInfo.InvariantCulture);
             else
                 throw new Exception("Value is not a number");
         }
@@ -265,7 +266,7 @@ namespace SellCheckJson
             if(type == JsonType.NUMBER)
                 return doubleValue;
             else if (type == JsonType.STRING)
-                return double.Parse(stringValue);
+                return double.Parse(stringValue, CultureInfo.InvariantCulture);
             else
                 throw new Exception("Value is not a number");
         }
