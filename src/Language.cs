@@ -49,9 +49,11 @@ public class Language {
 			} else if (systemLanguage == SystemLanguage.Chinese) {
 				_currentLanguage = "cn";
 			} else if (systemLanguage == SystemLanguage.German) {
-				_currentLanguage = "ge";
+				_currentLanguage = "de";
 			} else if (systemLanguage == SystemLanguage.Japanese) {
 				_currentLanguage = "jp";
+			} else {
+				_currentLanguage = "en";
 			}
 		}
 	}

@@ -34,7 +34,7 @@ public class LockScreen : MonoBehaviour {
 			text1 = "为了确认您是家长\n请用两根手指向";
 			text2 = "滑动";
 		}
-		else if (lang == "en"){
+		else{
 			directionText = new string[]{"UP","DOWN","LEFT","RIGHT"};
 			text1 = "To disable childlock,\n slide two fingers ";
 			text2 = String.Empty;

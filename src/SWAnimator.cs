@@ -238,6 +238,7 @@ public class SWAnimator : ScriptableObject
 	public static void RemoveAnimation(GameObject go)
 	{
 		HOTween.Kill(go);
+		HOTween.Kill(go.transform);
 		
 		SWAnimatorCleaner sac = go.GetComponent<SWAnimatorCleaner>();
 		

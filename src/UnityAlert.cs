@@ -25,7 +25,7 @@ public class UnityAlert : MonoBehaviour
 	{
 			using (AndroidJavaClass jc = new AndroidJavaClass("com.dorrano.androidplugins.AlertUtils"))
 			{
-				jc.CallStatic("_showAlert",title,msg,gameObject,methodName);
+				jc.CallStatic("_showAlert",title,msg,okButtonText,gameObject,methodName);
 			}
 	}
 	
@@ -42,7 +42,7 @@ public class UnityAlert : MonoBehaviour
 	{
 			using (AndroidJavaClass jc = new AndroidJavaClass("com.dorrano.androidplugins.AlertUtils"))
 			{
-				jc.CallStatic("_showAlert",title,msg,cancelButtonText,okButtonText,gameObject,methodName);
+				jc.CallStatic("_showConfirm",title,msg,cancelButtonText,okButtonText,gameObject,methodName);
 			}
 	}
 	

@@ -41,6 +41,18 @@ public class AnimationTests {
 	}
 
 	[Fact]
+	public void RemoveAnimationOnAGameObjectStopsItsTransformTweens() {
+		Support.Load("Controls");
+		GameObject player = GameObject.Find("player");
+		SWAnimator.MoveTo(player, new Vector3(0, -150, 0), 0.5f, AnimatorEaseType.Linear);
+		Host.Run(0.25f);
+		SWAnimator.RemoveAnimation(player);
+		Vector3 stopped = player.transform.localPosition;
+		Host.Run(0.5f);
+		Assert.Equal(stopped, player.transform.localPosition);
+	}
+
+	[Fact]
 	public void RepeatRunsUntilItsCleanerGoesOrIsRemoved() {
 		Support.Load("Controls");
 		Transform bound = GameObject.Find("animator").transform, player = GameObject.Find("player").transform;

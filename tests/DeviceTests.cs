@@ -72,8 +72,8 @@ public class DeviceTests {
 			(() => AndroidCheck.getInstant.showAlert("t", "m", "go", "Done", "No", "Yes"), "[device] com.unity3d.player.UnityPlayer.currentActivity.showAlert(\"t\", \"m\", \"go\", \"Done\", \"No\", \"Yes\")"),
 			(() => AppInfo.GetBundleIdentifier(), Plugins + "AppUtils._getPackageName()"),
 			(() => AppInfo.GetVersion(), Plugins + "AppUtils._getVersionName()"),
-			(() => UnityAlert.ShowAlert("t", "m", "OK", "go", "Done"), Plugins + "AlertUtils._showAlert(\"t\", \"m\", \"go\", \"Done\")"),
-			(() => UnityAlert.ShowConfirm("t", "m", "No", "Yes", "go", "Done"), Plugins + "AlertUtils._showAlert(\"t\", \"m\", \"No\", \"Yes\", \"go\", \"Done\")"),
+			(() => UnityAlert.ShowAlert("t", "m", "Got it", "go", "Done"), Plugins + "AlertUtils._showAlert(\"t\", \"m\", \"Got it\", \"go\", \"Done\")"),
+			(() => UnityAlert.ShowConfirm("t", "m", "No", "Yes", "go", "Done"), Plugins + "AlertUtils._showConfirm(\"t\", \"m\", \"No\", \"Yes\", \"go\", \"Done\")"),
 		};
 		foreach (var c in calls) {
 			Support.Output.Clear();

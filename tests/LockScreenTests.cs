@@ -49,4 +49,21 @@ public class LockScreenTests {
 			Input.multiTouchEnabled = true;
 		}
 	}
+
+	[Fact]
+	public void AnotherLanguageThanCnOrEnAsksInEnglish() {
+		Support.Load("LockScreen");
+		GameObject caller = GameObject.Find("caller");
+		try {
+			foreach (string lang in new[] { "cn", "de" }) {
+				Object.Destroy(Host.FindAny("PromptDialog(Clone)"));
+				LockScreen.ShowUnLockScreen(caller, "OnUnlocked", "OnLockFailed", lang);
+				Host.Run(0.1f);
+			}
+			Swipe2(Asked());
+			Assert.True(Support.Printed("[log] parental lock: unlocked"));
+		} finally {
+			Input.multiTouchEnabled = true;
+		}
+	}
 }

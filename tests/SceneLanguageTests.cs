@@ -121,4 +121,23 @@ public class SceneLanguageTests {
 			Restore(before, saved);
 		}
 	}
+
+	[Fact]
+	public void DeviceLanguageGermanReadsDeAndAnUnhandledOneEnglish() {
+		Support.Load("Controls");
+		string before = Language.currentLanguage, saved = PlayerPrefs.GetString("language");
+		FieldInfo inited = typeof(Language).GetField("isInited", BindingFlags.Static | BindingFlags.NonPublic);
+		try {
+			PlayerPrefs.SetString("language", string.Empty);
+			Host.SystemLanguage = SystemLanguage.German;
+			inited.SetValue(null, false);
+			Assert.Equal(2, Language.languageIndex);
+			Host.SystemLanguage = SystemLanguage.Korean;
+			inited.SetValue(null, false);
+			Assert.Equal("Controls", Language.GetLocalizedText("controls.title"));
+		} finally {
+			Host.SystemLanguage = SystemLanguage.Chinese;
+			Restore(before, saved);
+		}
+	}
 }

@@ -35,12 +35,12 @@ public class SellActivateTests {
 		Assert.Equal(2, Support.Count("[keyboard] open Default"));
 
 		Support.Do("tap activate", "wait 0.5");
-		Assert.True(Support.Printed(Alert + "\"\", \"该账号尚未购买此产品\", \"取消\", \"购买\", \"SellActivate\", \"Pay\")"));
+		Assert.True(Support.Printed(Alert.Replace("showAlert", "showConfirm") + "\"\", \"该账号尚未购买此产品\", \"取消\", \"购买\", \"SellActivate\", \"Pay\")"));
 		Support.Do("send SellActivate Pay");
 		Assert.True(Support.Printed("[app] OpenURL https://install.example/"));
 
 		Support.Do("type installcode 123456", "tap codeactivate", "wait 0.5");
-		Assert.True(Support.Printed(Alert + "\"\", \"安装码无效\", \"\", \"\")"));
+		Assert.True(Support.Printed(Alert + "\"\", \"安装码无效\", \"OK\", \"\", \"\")"));
 		Support.Do("tap pay");
 		Assert.Equal(2, Support.Count("[app] OpenURL https://install.example/"));
 		Assert.False(UnitySecurity.isPurchased);
@@ -56,7 +56,7 @@ public class SellActivateTests {
 		Assert.Equal(Color.gray, user.color);
 
 		Support.Do("offline", "tap activate", "tap codeactivate", "online");
-		Assert.Equal(2, Support.Count(Alert + "\"\", \"激活失败，请检查是否连接到网络\", \"\", \"\")"));
+		Assert.Equal(2, Support.Count(Alert + "\"\", \"激活失败，请检查是否连接到网络\", \"OK\", \"\", \"\")"));
 		Assert.False(UnitySecurity.isPurchased);
 	}
 
