@@ -89,7 +89,7 @@ public static class ClassExtend {
 			return false;
 		}
 		foreach (var item in array) {
-			if(!Contain<T>(toArray,item))return false;
+			if(array.Count(x => x.Equals(item)) != toArray.Count(x => x.Equals(item)))return false;
 		}
 		return true;
 	}
@@ -139,7 +139,7 @@ public static class ClassExtend {
 		List<T> shuffleList = new List<T> (list);
 		int num = shuffleList.Count;
 		for (int i = 0; i < num; i++) {
-			int rnd = UnityEngine.Random.Range(0,num);
+			int rnd = UnityEngine.Random.Range(i,num);
 			T temp = shuffleList[i];
 			shuffleList[i] = shuffleList[rnd];
 			shuffleList[rnd] = temp;

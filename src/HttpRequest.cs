@@ -61,13 +61,14 @@ public class HttpRequest{
 			hs.Add ("Cookie", cookie);
 			w = new WWW (url + uri,null,hs);
 			while (!w.isDone) {
-				requestResult.progress = w.uploadProgress;
+				requestResult.progress = w.progress;
 				yield return new WaitForSeconds (0.033f);
 			}
 		}
 		if (!string.IsNullOrEmpty (w.error)) {
 			requestResult.errorCode = 1000;
 			requestResult.errorMessage = w.error;
+			w.Dispose();
 			yield break;
 
 		} else {
@@ -87,6 +88,7 @@ public class HttpRequest{
 				requestResult.errorCode = 1000;
 				requestResult.errorMessage = e.ToString();
 			}
+			w.Dispose();
 
 
 		}

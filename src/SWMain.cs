@@ -117,7 +117,7 @@ public class SWMain : MonoBehaviour {
             GetComponent<Camera>().farClipPlane = 9999;
             this.gameObject.transform.position = new Vector3(0, 0, -100);
         }
-        this.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.gameObject.transform.rotation = Quaternion.identity;
         GetComponent<Camera>().orthographic = isOrthographic;
         GetComponent<Camera>().backgroundColor = Color.black;
 

@@ -164,6 +164,8 @@ public class SceneMgr : MonoBehaviour
 
 		changed = false;
 
+		ImageView mask = _sharedSceneMgr.GetComponent<ImageView>();
+		if(mask) Destroy(mask.texture);
 		Destroy(_sharedSceneMgr.gameObject);
 		_sharedSceneMgr = null;
 	}

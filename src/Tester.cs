@@ -53,6 +53,11 @@ public class Tester : MonoBehaviour {
     protected void DragButton(string buttonName, Vector3 to)
     {
         Button bu = Button.Find(buttonName);
+        if (!bu)
+        {
+            DisplayError("Button(" + buttonName + ") not exist");
+            return;
+        }
         Vector3 pos = ToVec2(GetButtonCenter(bu));
         TouchDown(pos);
         MoveTo(to);

@@ -14,6 +14,7 @@ public class TimeStatistics : MonoBehaviour {
 	void Awake(){
 				if (timeStatistics != null) {
 						Destroy (gameObject);
+						return;
 				}
 				timeStatistics = this;
 				DontDestroyOnLoad (gameObject);
