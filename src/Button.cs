@@ -1019,6 +1019,7 @@ public class Button : View {
 			
 			texture = null;
 		}
+		www.Dispose();
 		
 		if (sizeToFitScale > 0) {
 			SizeToFit(sizeToFitScale);

@@ -420,6 +420,7 @@ public class ImageView : View
 		} else {
 			texture = null;
 		}
+		www.Dispose();
 		
 		if (sizeToFitScale > 0) {
 			SizeToFit(sizeToFitScale);

@@ -22,7 +22,7 @@ public class ImageViewAnimator : MonoBehaviour {
 	IEnumerator PlayAnimator(){
 		imageView.texture = texList [0];
 		int num = texList.Length;
-		int index = 0;
+		int index = 1;
 		while (index < num) {
 			yield return new WaitForSeconds(gap);
 			imageView.texture = texList[index];

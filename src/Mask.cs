@@ -128,7 +128,7 @@ public class Mask: View
 		}
 		
 		var bounds = new Bounds();
-		var tmp = new Vector3(-width/2,-height/2,0);
+		var tmp = vertices[0];
 		bounds.SetMinMax(tmp, tmp + new Vector3(width, height,0) );
 		mesh.bounds = bounds;
 				

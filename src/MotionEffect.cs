@@ -27,6 +27,7 @@ public class MotionEffect : MonoBehaviour
             {
                 if (gameObject == null)
                 {
+                    objectPositions.Add(Vector3.zero);
                     continue;
                 }
                 objectPositions.Add(gameObject.transform.localPosition);

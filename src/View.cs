@@ -279,7 +279,7 @@ public class View : MonoBehaviour
             {
                 float fixX = 0;
                 float fixY = 0;
-                if (GetComponent<Renderer>().sharedMaterial.mainTexture != null)
+                if (GetComponent<Renderer>().sharedMaterial != null && GetComponent<Renderer>().sharedMaterial.mainTexture != null)
                 {
                     fixX = extendFixedWidth / GetComponent<Renderer>().sharedMaterial.mainTexture.width;
                     fixY = extendFixedHeight / GetComponent<Renderer>().sharedMaterial.mainTexture.height;
