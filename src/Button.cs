@@ -213,10 +213,10 @@ public class Button : View {
 					if (_buttonEnabled || !_textureDisabled) {
 						Rect rect = _spriteHighlighted.textureRect;
 						spriteUVs = new Vector2[4];
-						spriteUVs[0] = new Vector2(rect.x / texture.width, rect.y / texture.height);
-						spriteUVs[1] = new Vector2(rect.x / texture.width, (rect.y + rect.height) / texture.height);
-						spriteUVs[2] = new Vector2((rect.x + rect.width) / texture.width, (rect.y + rect.height) / texture.height);
-						spriteUVs[3] = new Vector2((rect.x + rect.width) / texture.width, rect.y / texture.height);
+						spriteUVs[0] = new Vector2(rect.x / textureHighlighted.width, rect.y / textureHighlighted.height);
+						spriteUVs[1] = new Vector2(rect.x / textureHighlighted.width, (rect.y + rect.height) / textureHighlighted.height);
+						spriteUVs[2] = new Vector2((rect.x + rect.width) / textureHighlighted.width, (rect.y + rect.height) / textureHighlighted.height);
+						spriteUVs[3] = new Vector2((rect.x + rect.width) / textureHighlighted.width, rect.y / textureHighlighted.height);
 						
 						UpdateMesh();
 					}
@@ -241,10 +241,10 @@ public class Button : View {
 					
 					Rect rect = _spriteDisabled.textureRect;
 					spriteUVs = new Vector2[4];
-					spriteUVs[0] = new Vector2(rect.x / texture.width, rect.y / texture.height);
-					spriteUVs[1] = new Vector2(rect.x / texture.width, (rect.y + rect.height) / texture.height);
-					spriteUVs[2] = new Vector2((rect.x + rect.width) / texture.width, (rect.y + rect.height) / texture.height);
-					spriteUVs[3] = new Vector2((rect.x + rect.width) / texture.width, rect.y / texture.height);
+					spriteUVs[0] = new Vector2(rect.x / textureDisabled.width, rect.y / textureDisabled.height);
+					spriteUVs[1] = new Vector2(rect.x / textureDisabled.width, (rect.y + rect.height) / textureDisabled.height);
+					spriteUVs[2] = new Vector2((rect.x + rect.width) / textureDisabled.width, (rect.y + rect.height) / textureDisabled.height);
+					spriteUVs[3] = new Vector2((rect.x + rect.width) / textureDisabled.width, rect.y / textureDisabled.height);
 					
 					UpdateMesh();
 				}
@@ -289,7 +289,7 @@ public class Button : View {
 	
 	public float shadowOffsetZ {
 		set {
-			GetComponent<Renderer>().sharedMaterial.SetFloat("_XOffset", value);
+			GetComponent<Renderer>().sharedMaterial.SetFloat("_ZOffset", value);
 			_shadowOffsetZ = value;
 		}
 		
@@ -666,6 +666,7 @@ public class Button : View {
 		case RenderMode.RGBA_SHADOW:
 			shadowOffsetX = shadowOffsetX;
 			shadowOffsetY = shadowOffsetY;
+			shadowOffsetZ = shadowOffsetZ;
 			shadowOpacity = shadowOpacity;
 			break;
 		}

@@ -52,6 +52,9 @@ public class CircleProgressView : View {
 	}
 	
 	
+	//本视图建的网格, 换新时销毁
+	private Mesh builtMesh;
+	
 	//绘制
 	private void Awake() {
 		UpdateMesh();
@@ -119,6 +122,10 @@ public class CircleProgressView : View {
 				newBounds.center = new Vector3(transform.localPosition.x, transform.localPosition.y, zOrder);
 				mesh.bounds = newBounds;
 			}
+			if (builtMesh != null) {
+				DestroyImmediate(builtMesh);
+			}
+			builtMesh = mesh;
 			GetComponent<MeshFilter>().mesh = mesh;
 		} 
 	}

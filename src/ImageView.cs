@@ -102,10 +102,10 @@ public class ImageView : View
 				if (_highlighted) {
 					Rect rect = _spriteHighlighted.textureRect;
 					spriteUVs = new Vector2[4];
-					spriteUVs[0] = new Vector2(rect.x/texture.width, rect.y/texture.height);
-					spriteUVs[1] = new Vector2(rect.x/texture.width, (rect.y+rect.height)/texture.height);
-					spriteUVs[2] = new Vector2((rect.x+rect.width)/texture.width, (rect.y+rect.height)/texture.height);
-					spriteUVs[3] = new Vector2((rect.x+rect.width)/texture.width, rect.y/texture.height);
+					spriteUVs[0] = new Vector2(rect.x/textureHighlighted.width, rect.y/textureHighlighted.height);
+					spriteUVs[1] = new Vector2(rect.x/textureHighlighted.width, (rect.y+rect.height)/textureHighlighted.height);
+					spriteUVs[2] = new Vector2((rect.x+rect.width)/textureHighlighted.width, (rect.y+rect.height)/textureHighlighted.height);
+					spriteUVs[3] = new Vector2((rect.x+rect.width)/textureHighlighted.width, rect.y/textureHighlighted.height);
 					UpdateMesh();
 				}
 			} else {
@@ -164,7 +164,7 @@ public class ImageView : View
 			return _shadowOffsetZ;
 		}
 		set {
-			GetComponent<Renderer>().sharedMaterial.SetFloat("_XOffset", value);
+			GetComponent<Renderer>().sharedMaterial.SetFloat("_ZOffset", value);
 			_shadowOffsetZ = value;
 		}
 	}
@@ -321,6 +321,7 @@ public class ImageView : View
 			case RenderMode.RGBA_SHADOW:
 				shadowOffsetX = shadowOffsetX;
 				shadowOffsetY = shadowOffsetY;
+				shadowOffsetZ = shadowOffsetZ;
 				shadowOpacity = shadowOpacity;
 				break;
 		}

@@ -117,7 +117,9 @@ public class Label : MonoBehaviour
 		}
 		
 		//更新材料属性
-		GetComponent<Renderer>().sharedMaterial.mainTexture = GetComponent<TextMesh>().font.material.mainTexture;
+		if (textMesh.font != null) {
+			GetComponent<Renderer>().sharedMaterial.mainTexture = GetComponent<TextMesh>().font.material.mainTexture;
+		}
 	}
 	
 	void Awake() {

@@ -121,7 +121,7 @@ public class View : MonoBehaviour
 			bgColor = value;
 			GetComponent<Renderer>().sharedMaterial.color = value;
 			
-			GetComponent<Renderer>().enabled = !(bgColor.a == 0);
+			GetComponent<Renderer>().enabled = !(bgColor.a == 0) && !_hidden;
 		}
 	}
 	

@@ -135,4 +135,47 @@ public class ViewTests {
 		Assert.Equal(3, ImagePlayer.TextureListFromPath("controls/frame1").Length);
 		Assert.Null(ImagePlayer.TextureListFromPath("controls/none"));
 	}
+
+	[Fact]
+	public void ShadowOffsetsReachTheirOwnShaderProperties() {
+		Support.Load("Controls");
+		ImageView photo = ImageView.Find("photo");
+		Button button = Button.Find("button");
+		photo.renderMode = RenderMode.RGBA_SHADOW;
+		button.renderMode = RenderMode.RGBA_SHADOW;
+		photo.shadowOffsetZ = 0.3f;
+		button.shadowOffsetZ = 0.4f;
+		Assert.Equal(0.02f, MaterialOf(photo).GetFloat("_XOffset"));
+		Assert.Equal(0.3f, MaterialOf(photo).GetFloat("_ZOffset"));
+		Assert.Equal(0.02f, MaterialOf(button).GetFloat("_XOffset"));
+		Assert.Equal(0.4f, MaterialOf(button).GetFloat("_ZOffset"));
+		button.renderMode = RenderMode.RGBA;
+		button.renderMode = RenderMode.RGBA_SHADOW;
+		Assert.Equal(0.4f, MaterialOf(button).GetFloat("_ZOffset"));
+	}
+
+	[Fact]
+	public void HiddenViewStaysHiddenAndLabelsNeedNoFont() {
+		Support.Load("Controls");
+		View view = new GameObject("plain").AddComponent<View>();
+		view.hidden = true;
+		view.backgroundColor = Color.gray;
+		Assert.False(view.GetComponent<Renderer>().enabled);
+		GameObject text = new GameObject("text");
+		text.AddComponent<TextMesh>().font = null;
+		text.AddComponent<Label>();
+		Assert.False(Support.Printed("[exception]"));
+		Assert.Equal("Swift/Font", MaterialOf(text.GetComponent<Label>()).shader.name);
+	}
+
+	[Fact]
+	public void CircleProgressReleasesTheMeshItReplaces() {
+		Support.Load("Controls");
+		CircleProgressView circle = CircleProgressView.Find("circle");
+		Mesh before = MeshOf(circle);
+		circle.progress = 0.5f;
+		Host.Step();
+		Assert.True(before == null);
+		Assert.False(MeshOf(circle) == null);
+	}
 }
