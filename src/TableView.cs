@@ -95,6 +95,7 @@ public class TableView : MonoBehaviour
 			maskTopCollider = maskBottom.AddComponent<BoxCollider>();
 			maskTopCollider.center = new Vector3(0, 0, - maskBottom.GetComponent<Mask>().depth);
 		}
+		else return;
 
 		Vector3 cellPos = tableViewCell.transform.position;
 		float cellPosY = 0;
@@ -127,7 +128,7 @@ public class TableView : MonoBehaviour
 	public void SetRowHeight(int rowIndex, int height, bool animated = false)
 	{
 		float cellPosY = 0;
-		Vector3 cellPos = tableViewCell.transform.position;
+		Vector3 cellPos = cellsParent.FindChild("row0").localPosition;
 
 		for (int i = 0; ; i ++)
 		{

@@ -96,4 +96,14 @@ public class ScrollTableTests {
 		Assert.Null(GameObject.Find("row2"));
 		Assert.Equal(2, GameObject.Find("table/Cells").transform.childCount);
 	}
+
+	[Fact]
+	public void RowsStayStackedWhenAMovedTableChangesARowHeight() {
+		Support.Load("Controls");
+		TableView table = GameObject.Find("table").GetComponent<TableView>();
+		table.transform.localPosition += new Vector3(0, 50, 0);
+		table.SetRowHeight(1, 80);
+		Bounds row1 = table.cells[1].GetComponent<Renderer>().bounds;
+		Assert.Equal(row1.min.y - table.gap, table.cells[2].GetComponent<Renderer>().bounds.max.y, 1);
+	}
 }
