@@ -104,6 +104,7 @@ public class CheckInput : MonoBehaviour
         }
 		else
 		{
+			CheckInput.keyboard = null;
 			this.text= GUI.TextField (new Rect (this.point.x - this.Swidth/2f, Camera.main.pixelHeight - this.point.y - this.Sheight/2f, (float)this.Swidth, (float)this.Sheight),this.text,this.maxNumber,this.textFieldStyle);
 
 			if(this.text.Equals(string.Empty)){

@@ -77,4 +77,16 @@ public class SellActivateTests {
 		Assert.True(label.activeSelf);
 		Assert.False(completed.activeSelf);
 	}
+
+	[Fact]
+	public void CheckInputOpensTheKeyboardEachTimeItIsFocused() {
+		Support.Load("SellActivateScene");
+		for (int i = 0; i < 2; i++) {
+			GUI.FocusControl("Text");
+			Host.Step();
+			GUI.FocusControl(string.Empty);
+			Host.Step();
+		}
+		Assert.Equal(2, Support.Count("[keyboard] open NumberPad"));
+	}
 }
