@@ -116,19 +116,6 @@ public class SceneLanguageTests {
 			inited.SetValue(null, false);
 			Assert.Equal("fr", Language.currentLanguage);
 			Assert.Equal(3, Language.languageIndex);
-		} finally {
-			Host.SystemLanguage = SystemLanguage.Chinese;
-			Restore(before, saved);
-		}
-	}
-
-	[Fact]
-	public void DeviceLanguageGermanReadsDeAndAnUnhandledOneEnglish() {
-		Support.Load("Controls");
-		string before = Language.currentLanguage, saved = PlayerPrefs.GetString("language");
-		FieldInfo inited = typeof(Language).GetField("isInited", BindingFlags.Static | BindingFlags.NonPublic);
-		try {
-			PlayerPrefs.SetString("language", string.Empty);
 			Host.SystemLanguage = SystemLanguage.German;
 			inited.SetValue(null, false);
 			Assert.Equal(2, Language.languageIndex);
