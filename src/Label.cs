@@ -130,9 +130,9 @@ public class Label : MonoBehaviour
 
 	//查找
 	public static Label Find(string name) {
-		GameObject imageObject = GameObject.Find(name);
-		if (imageObject != null) {
-			return imageObject.GetComponent<Label>();
+		GameObject labelObject = GameObject.Find(name);
+		if (labelObject != null) {
+			return labelObject.GetComponent<Label>();
 		} else {
 			return null;
 		}

@@ -128,8 +128,8 @@ public class Mask: View
 		}
 		
 		var bounds = new Bounds();
-		var tmp = vertices[0];
-		bounds.SetMinMax(tmp, tmp + new Vector3(width, height,0) );
+		var min = vertices[0];
+		bounds.SetMinMax(min, min + new Vector3(width, height,0) );
 		mesh.bounds = bounds;
 				
 		GetComponent<MeshFilter>().mesh = mesh;

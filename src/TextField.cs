@@ -57,9 +57,9 @@ public class TextField : View
 	void OnGUI()
 	{
 		Vector2 pos = Camera.main.WorldToScreenPoint(transform.position);
-		float width_ = (Camera.main.WorldToScreenPoint(new Vector3(1,0,0)) - Camera.main.WorldToScreenPoint(Vector3.zero)).x;
-		int width = (int)(this.width * width_);
-		int height = (int)(this.height  * width_ );
+		float pixelsPerUnit = (Camera.main.WorldToScreenPoint(new Vector3(1,0,0)) - Camera.main.WorldToScreenPoint(Vector3.zero)).x;
+		int width = (int)(this.width * pixelsPerUnit);
+		int height = (int)(this.height  * pixelsPerUnit );
 
 		if (Device.isRetinaIPad)
 		{
@@ -69,7 +69,7 @@ public class TextField : View
 		{
 			textFieldStyle.fontSize = _fontSize;
 		}
-		textFieldStyle.fontSize = (int)(textFieldStyle.fontSize * width_);
+		textFieldStyle.fontSize = (int)(textFieldStyle.fontSize * pixelsPerUnit);
 
 		text = GUI.TextField(new Rect(pos.x - width / 2f, Camera.main.pixelHeight - pos.y - height / 2f, width, height), text, maxNumber, textFieldStyle);
 	}

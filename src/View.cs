@@ -341,8 +341,8 @@ public class View : MonoBehaviour
 
 	public static View Find(string name)
 	{
-		GameObject obj = GameObject.Find(name);
-		if (obj != null) return obj.GetComponent<View>();
+		GameObject go = GameObject.Find(name);
+		if (go != null) return go.GetComponent<View>();
 		else return null;
 	}
 	
