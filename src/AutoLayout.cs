@@ -33,28 +33,28 @@ public class AutoLayout : MonoBehaviour {
 		float halfWidth = Camera.main.pixelWidth/2f/pixelsUnit;
 		float halfHeight = Camera.main.pixelHeight/2f/pixelsUnit;
 
-		Vector3 eulerAngles = this.transform.position;
+		Vector3 position = this.transform.position;
 
-		if (eulerAngles.x >= 0 && eulerAngles.y >= 0) 
+		if (position.x >= 0 && position.y >= 0) 
 		{
 			quadrant = QuadrantLayout.Quadrant1;
-			margin = new Vector2(halfWidth - eulerAngles.x,halfHeight-eulerAngles.y);
+			margin = new Vector2(halfWidth - position.x,halfHeight-position.y);
 
 		}
-		else if (eulerAngles.x >= 0 && eulerAngles.y <= 0)
+		else if (position.x >= 0 && position.y <= 0)
 		{
 			quadrant = QuadrantLayout.Quadrant2;
-			margin = new Vector2(halfWidth - eulerAngles.x,halfHeight+eulerAngles.y);
+			margin = new Vector2(halfWidth - position.x,halfHeight+position.y);
 		}
-		else if(eulerAngles.x <=0 && eulerAngles.y<=0)
+		else if(position.x <=0 && position.y<=0)
 		{
 			quadrant = QuadrantLayout.Quadrant3;
-			margin = new Vector2(halfWidth + eulerAngles.x,halfHeight+eulerAngles.y);
+			margin = new Vector2(halfWidth + position.x,halfHeight+position.y);
 		}
-		else if(eulerAngles.x <=0 && eulerAngles.y>=0)
+		else if(position.x <=0 && position.y>=0)
 		{
 			quadrant = QuadrantLayout.Quadrant4;
-			margin = new Vector2(halfWidth + eulerAngles.x,halfHeight-eulerAngles.y);
+			margin = new Vector2(halfWidth + position.x,halfHeight-position.y);
 		}
 
 	}

@@ -21,15 +21,15 @@ public class ImageViewAnimator : MonoBehaviour {
 	}
 	IEnumerator PlayAnimator(){
 		imageView.texture = texList [0];
-		int num = texList.Length;
+		int frameCount = texList.Length;
 		int index = 1;
-		while (index < num) {
+		while (index < frameCount) {
 			yield return new WaitForSeconds(gap);
 			imageView.texture = texList[index];
 			index++;
-			if(index >= num && isLoop){
-				index %= num;
-			}else if(index >= num){
+			if(index >= frameCount && isLoop){
+				index %= frameCount;
+			}else if(index >= frameCount){
 				break;
 			}
 		}

@@ -21,13 +21,13 @@ public class Model : MonoBehaviour {
 				DestroyImmediate(_model2);
 			}
 			
-			GameObject gameObject = Instantiate(_model) as GameObject;
-			gameObject.name = "_" + gameObject.name.Substring(0,gameObject.name.Length-7);
-			gameObject.transform.parent = transform;
-			gameObject.transform.localPosition = new Vector3(0,0,0);
-			gameObject.transform.localRotation = new Quaternion(0,180,0,0);
-			gameObject.SetActive(true);
-			_model2 = gameObject;	
+			GameObject modelInstance = Instantiate(_model) as GameObject;
+			modelInstance.name = "_" + modelInstance.name.Substring(0,modelInstance.name.Length-7);
+			modelInstance.transform.parent = transform;
+			modelInstance.transform.localPosition = new Vector3(0,0,0);
+			modelInstance.transform.localRotation = new Quaternion(0,180,0,0);
+			modelInstance.SetActive(true);
+			_model2 = modelInstance;	
 			anim = modelGameObject.GetComponent<Animation>();
 
 			modelGameObject.transform.parent = transform;

@@ -71,7 +71,7 @@ public class MotionEffect : MonoBehaviour
         }
 
 
-        Vector3 vector = new Vector3(moveX * level, moveY * level, 0f) * 0.5f;
+        Vector3 offset = new Vector3(moveX * level, moveY * level, 0f) * 0.5f;
         if (floatingObjects != null)
         {
             for (int i = 0; i < floatingObjects.Count; i++)
@@ -83,24 +83,24 @@ public class MotionEffect : MonoBehaviour
 
                 if (calculateZDepth)
                 {
-					floatingObjects [i].transform.localPosition = objectPositions [i] - vector * floatingObjects [i].transform.position.z / 150;
+					floatingObjects [i].transform.localPosition = objectPositions [i] - offset * floatingObjects [i].transform.position.z / 150;
 
                 }
                 else
                 {
-                    floatingObjects[i].transform.localPosition = objectPositions[i] + vector;
+                    floatingObjects[i].transform.localPosition = objectPositions[i] + offset;
                 }
             }
         }
 
         if (backgroundObject != null)
         {
-            backgroundObject.transform.localPosition = backgroundPosition - vector * 2;
+            backgroundObject.transform.localPosition = backgroundPosition - offset * 2;
         }
 
         if (backgroundObject2 != null)
         {
-            backgroundObject2.transform.localPosition = backgroundPosition2 - vector;
+            backgroundObject2.transform.localPosition = backgroundPosition2 - offset;
         }
     }
 
