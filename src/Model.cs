@@ -21,7 +21,7 @@ public class Model : MonoBehaviour {
 				DestroyImmediate(_model2);
 			}
 			
-			GameObject modelInstance = Instantiate(_model) as GameObject;
+			GameObject modelInstance = Instantiate(_model);
 			modelInstance.name = "_" + modelInstance.name.Substring(0,modelInstance.name.Length-7);
 			modelInstance.transform.parent = transform;
 			modelInstance.transform.localPosition = new Vector3(0,0,0);

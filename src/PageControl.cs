@@ -103,7 +103,7 @@ public class PageControl : MonoBehaviour {
 			iv.SizeToFit();
 			newDot.name = "page"+i;
 			newDot.transform.parent = transform;
-			float offsetX = (float)(_numberOfPages - 1) * (float)dotDistance / 2.0f;
+			float offsetX = (float)(_numberOfPages - 1) * dotDistance / 2.0f;
 			newDot.transform.localPosition = new Vector3((float)i * dotDistance - offsetX, 0, 0);
 			newDot.layer = gameObject.layer;
 			iv.transform.localScale = iv.transform.localScale * dotScale;

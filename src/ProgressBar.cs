@@ -78,7 +78,7 @@ public class ProgressBar: View
 		float realProgress = progress;
 		
 		if( progressBlock > 1){
-			float unit = 1f / (float)progressBlock;
+			float unit = 1f / progressBlock;
 			realProgress = Mathf.Round(progress / unit) * unit;
 		}
 		transform.localScale = new Vector3(realProgress, 1, 1);
@@ -131,7 +131,7 @@ public class ProgressBar: View
 		Vector2[] uvs = null;
 		float realProgress = progress;
 		if( progressBlock > 1){
-			float unit = 1f / (float)progressBlock;
+			float unit = 1f / progressBlock;
 			realProgress = Mathf.Round(progress / unit) * unit;
 		}
 		if(isReverseProgress == false){
