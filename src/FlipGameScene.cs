@@ -416,7 +416,7 @@ public class FlipGameScene : MonoBehaviour {
 		GameObject nextBoard = GameObject.Find("flipboard"+currentFlipType);
 		GameObject.Find("flipboard"+currentFlipType).transform.localScale = Vector3.zero;
 		
-		GameObject currentCard = (GameObject)GameObject.Instantiate(currentBoard);
+		GameObject currentCard = GameObject.Instantiate(currentBoard);
 		
 		currentCard.transform.FindChild("carda"+((currentFlipType +1 )%2)).name = "xxx";
 		currentCard.transform.FindChild("flippart"+((currentFlipType +1 )%2)).FindChild("cardb"+((currentFlipType +1 )%2)).name = "xxx";

@@ -147,7 +147,7 @@ public class SceneMgr : MonoBehaviour
 		
 		if(_easeType != EaseType.Linear)
 		{
-			parms.Ease((EaseType)_easeType);
+			parms.Ease(_easeType);
 		}
 
 		HOTween.To(mask, duration, parms);
@@ -180,7 +180,7 @@ public class SceneMgr : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		
 		Texture2D tex = new Texture2D(width, height, TextureFormat.ARGB32, false);
-		tex.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+		tex.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		tex.Apply();
 
 		mask.width = (int)Mathf.Round(Camera.main.pixelWidth * 2f * Camera.main.orthographicSize / (Camera.main.pixelHeight));
@@ -228,7 +228,7 @@ public class SceneMgr : MonoBehaviour
 		
 		if(_easeType != EaseType.Linear)
 		{
-			parms.Ease((EaseType)_easeType);
+			parms.Ease(_easeType);
 		}
 
 		HOTween.To(Camera.main.transform, _duration, parms);

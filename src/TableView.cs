@@ -102,7 +102,7 @@ public class TableView : MonoBehaviour
 		_cellArray = new TableViewCell[rowCount];
 		for (int i = 0 ; i < rowCount ; i ++)
 		{
-			GameObject cell = (GameObject)Instantiate(tableViewCell);
+			GameObject cell = Instantiate(tableViewCell);
 			_cellArray[i] = cell.GetComponent<TableViewCell>();
 			cell.transform.parent = cellsParent;
 			cell.name = "row" + i;

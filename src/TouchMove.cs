@@ -391,7 +391,7 @@ public class TouchMove : MonoBehaviour {
             }
 
             UpdatePageControl();
-            SWAnimator.DoAnimation(this,"touchPosition", (object)(origianlPosition + new Vector3(-_currentPage * pageSize.x, 0, 0)), 0.3f, AnimatorEaseType.EaseOutCubic);
+            SWAnimator.DoAnimation(this,"touchPosition", origianlPosition + new Vector3(-_currentPage * pageSize.x, 0, 0), 0.3f, AnimatorEaseType.EaseOutCubic);
 
             this.Invoke("SendPageChangeEvent", 0.2f);
         }
