@@ -2,15 +2,10 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Reflection;
-using System.Linq;
 using UnityEngine;
-using Holoville.HOTween;
-
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Core;
-using UnityEngine;
-using System.Reflection;
 
 public class SWAnimator : ScriptableObject
 {
