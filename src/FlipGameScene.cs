@@ -479,7 +479,7 @@ public class FlipGameScene : MonoBehaviour {
 		if (type == 0) {
 			float offset = 0f;
 			if (currentPage != 0) {
-				offset = ImageView.Find("title2_en").texture.width / 2f / 1.7f - ImageView.Find("title2_cn").texture.width / 2f /1.7f;
+				offset = ImageView.Find("title2_en").texture.width / 2f / titleDecreaseSize - ImageView.Find("title2_cn").texture.width / 2f /titleDecreaseSize;
 			}
 			
 			GameObject currentBoard = GameObject.Find("flipboard"+currentFlipType);
