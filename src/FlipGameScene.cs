@@ -138,8 +138,7 @@ public class FlipGameScene : MonoBehaviour {
 	
 	public void releaseCard () {
 		if (currentPage % 2 == 1) {
-			var localAngle = flipPart0.transform.localEulerAngles;
-			if (localAngle.y < 45) {
+			if (flipPart0.transform.localEulerAngles.y < 45) {
 				SWAnimator.DoAnimation(this, "angle", 0, 0.3f, AnimatorEaseType.AnimationCurve);
 				SWAnimator.AlphaFadeTo("title2_cn", 0, 0.3f, false, AnimatorEaseType.Linear);
 				SWAnimator.AlphaFadeTo("title2_en", 0, 0.3f, false, AnimatorEaseType.Linear);
