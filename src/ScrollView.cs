@@ -40,15 +40,15 @@ public class ScrollView : MonoBehaviour
 
 	private BoxCollider bc;
 
-	private TouchDidMove ta;
+	private TouchDidMove touchDidMove;
 
 	public event TouchDidMove touchMoveHandle
 	{
 		add {
-			ta += value;
+			touchDidMove += value;
 		}
 		remove {
-			ta -= value;
+			touchDidMove -= value;
 		}
 	}
 
@@ -283,9 +283,9 @@ public class ScrollView : MonoBehaviour
 
 	public void TouchMoveEvnet(Vector3 offsetPosition)
 	{
-		if(ta != null)
+		if(touchDidMove != null)
 		{
-			ta.Invoke(this, offsetPosition);
+			touchDidMove.Invoke(this, offsetPosition);
 		}
 	}
 }
