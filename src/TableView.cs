@@ -92,8 +92,8 @@ public class TableView : MonoBehaviour
 			maskBottomMask.transform.localPosition = new Vector3(touchArea.transform.localPosition.x + touchArea.center.x,
 													  touchArea.transform.localPosition.y + touchArea.center.y - (touchArea.size.y + maskBottomMask.height) / 2,
 			                                          tableViewCell.transform.localPosition.z + 1);
-			maskTopCollider = maskBottom.AddComponent<BoxCollider>();
-			maskTopCollider.center = new Vector3(0, 0, - maskBottom.GetComponent<Mask>().depth);
+			BoxCollider maskBottomCollider = maskBottom.AddComponent<BoxCollider>();
+			maskBottomCollider.center = new Vector3(0, 0, - maskBottom.GetComponent<Mask>().depth);
 		}
 		else return;
 
