@@ -138,8 +138,7 @@ public class FlipGameScene : MonoBehaviour {
 	
 	public void releaseCard () {
 		if (currentPage % 2 == 1) {
-			var localAngle = flipPart0.transform.localEulerAngles;
-			if (localAngle.y < 45) {
+			if (flipPart0.transform.localEulerAngles.y < 45) {
 				SWAnimator.DoAnimation(this, "angle", 0, 0.3f, AnimatorEaseType.AnimationCurve);
 				SWAnimator.AlphaFadeTo("title2_cn", 0, 0.3f, false, AnimatorEaseType.Linear);
 				SWAnimator.AlphaFadeTo("title2_en", 0, 0.3f, false, AnimatorEaseType.Linear);
@@ -416,7 +415,7 @@ public class FlipGameScene : MonoBehaviour {
 		GameObject nextBoard = GameObject.Find("flipboard"+currentFlipType);
 		GameObject.Find("flipboard"+currentFlipType).transform.localScale = Vector3.zero;
 		
-		GameObject currentCard = (GameObject)GameObject.Instantiate(currentBoard);
+		GameObject currentCard = GameObject.Instantiate(currentBoard);
 		
 		currentCard.transform.FindChild("carda"+((currentFlipType +1 )%2)).name = "xxx";
 		currentCard.transform.FindChild("flippart"+((currentFlipType +1 )%2)).FindChild("cardb"+((currentFlipType +1 )%2)).name = "xxx";
@@ -479,7 +478,7 @@ public class FlipGameScene : MonoBehaviour {
 		if (type == 0) {
 			float offset = 0f;
 			if (currentPage != 0) {
-				offset = ImageView.Find("title2_en").texture.width / 2f / 1.7f - ImageView.Find("title2_cn").texture.width / 2f /1.7f;
+				offset = ImageView.Find("title2_en").texture.width / 2f / titleDecreaseSize - ImageView.Find("title2_cn").texture.width / 2f /titleDecreaseSize;
 			}
 			
 			GameObject currentBoard = GameObject.Find("flipboard"+currentFlipType);
