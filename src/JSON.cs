@@ -46,11 +46,9 @@ public class JSON {
 
 	// deserialize from file
 	public static JsonData JsonDecodeFromFile(string jsonFilePath) {
-		string jsonString = null;
 		// File errors and exceptions from parsing both end in null.
 		try {
-			jsonString = File.ReadAllText(jsonFilePath);
-			return JsonDecode(jsonString);
+			return JsonDecode(File.ReadAllText(jsonFilePath));
 		} catch {
 		}
 		return null;
@@ -66,8 +64,7 @@ public class JSON {
 		if (!string.IsNullOrEmpty(jsonString)) {
 			char[] json = jsonString.ToCharArray();
 			int index = 0;
-			JsonData data = ParseValue(json, ref index, ref success);
-			return data;
+			return ParseValue(json, ref index, ref success);
 		}
 		return null;
 	}
@@ -176,14 +173,10 @@ public class JSON {
 		switch (LookAhead(json, index)) {
 			// 字符串
 		case TOKEN_STRING:
-			string a = ParseString(json, ref index, ref success);
-			JsonData stringVal = new JsonData(a);
-			return stringVal;
+			return new JsonData(ParseString(json, ref index, ref success));
 			// 数字
 		case TOKEN_NUMBER:
-			double n = ParseNumber(json, ref index, ref success);
-			JsonData numberVal = new JsonData(n);
-			return numberVal;
+			return new JsonData(ParseNumber(json, ref index, ref success));
 			// 字典
 		case TOKEN_CURLY_OPEN:
 			return ParseObject(json, ref index, ref success);
