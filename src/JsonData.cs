@@ -116,8 +116,7 @@ public class JsonData : IEnumerable {
 		type = JsonType.ARRAY;
 		arrayData = new List<JsonData>();
 		foreach (float f in list) {
-			float f2 = (float)f;
-			AddToArray(new JsonData(f2));
+			AddToArray(new JsonData(f));
 		}
 	}
 	public JsonData(int[] list) {
@@ -147,8 +146,7 @@ public class JsonData : IEnumerable {
 		type = JsonType.ARRAY;
 		arrayData = new List<JsonData>();
 		foreach (float f in list) {
-			float f2 = (float)f;
-			AddToArray(new JsonData(f2));
+			AddToArray(new JsonData(f));
 		}
 	}
 	public JsonData(List<int> list) {
