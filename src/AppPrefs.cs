@@ -10,8 +10,7 @@ public class AppPrefs : MonoBehaviour {
 			if(_jd==null){
 				string path = filePath;
 				if(System.IO.File.Exists(path)){
-					string text = System.IO.File.ReadAllText(path);
-					_jd = JSON.JsonDecode(text);
+					_jd = JSON.JsonDecode(System.IO.File.ReadAllText(path));
 				}else{
 					System.IO.File.WriteAllText(path,"{}");
 					_jd = new JsonData(JsonType.OBJECT);
@@ -21,8 +20,7 @@ public class AppPrefs : MonoBehaviour {
 		}
 	}
 	private static void SaveData(){
-		string path = filePath;
-		System.IO.File.WriteAllText(path,jd.JsonEncode());
+		System.IO.File.WriteAllText(filePath,jd.JsonEncode());
 	}
 	public static bool HasKey(string key){
 		JsonData result = GetInnerData(key);
