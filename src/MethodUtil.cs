@@ -11,12 +11,10 @@ public class MethodUtil{
 		if(selectedObjClass == null) {
 			return null;
 		}
-		MethodInfo[] methodArray = null;
 		if(System.Type.GetType(selectedObjClass) == null) {
 			Debug.LogWarning("No class named(" + selectedObjClass + ") !");
-			return methodArray;
+			return null;
 		}
-		methodArray = System.Type.GetType(selectedObjClass). GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public);
-		return methodArray;
+		return System.Type.GetType(selectedObjClass).GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public);
 	}
 }

@@ -12,7 +12,6 @@ public class R : MonoBehaviour {
 		if (rnd == null) {
 			rnd = new System.Random ();
 		}
-		int result = rnd.Next (0, n);
-		return result;
+		return rnd.Next (0, n);
 	}
 }
