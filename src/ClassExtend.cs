@@ -126,20 +126,20 @@ public static class ClassExtend {
 		Vector3 v = t.localPosition;
 		t.localPosition = new Vector3 (x,y,v.z);
 	}
-	public static float GetWidth(this Transform mono){
-		return mono.GetComponent<Renderer> () == null ? 0 : mono.GetComponent<Renderer> ().bounds.size.x;
+	public static float GetWidth(this Transform transform){
+		return transform.GetComponent<Renderer> () == null ? 0 : transform.GetComponent<Renderer> ().bounds.size.x;
 	}
-	public static float GetHeight(this Transform mono){
-		return mono.GetComponent<Renderer> () == null ? 0 : mono.GetComponent<Renderer> ().bounds.size.y;
+	public static float GetHeight(this Transform transform){
+		return transform.GetComponent<Renderer> () == null ? 0 : transform.GetComponent<Renderer> ().bounds.size.y;
 	}
 	public static T[] GetShuffleArray<T>(this T[] array){
 		return GetShuffleList<T> (new List<T> (array)).ToArray ();
 	}
 	public static List<T> GetShuffleList<T>(this List<T> list){
 		List<T> shuffleList = new List<T> (list);
-		int num = shuffleList.Count;
-		for (int i = 0; i < num; i++) {
-			int rnd = UnityEngine.Random.Range(i,num);
+		int count = shuffleList.Count;
+		for (int i = 0; i < count; i++) {
+			int rnd = UnityEngine.Random.Range(i,count);
 			T temp = shuffleList[i];
 			shuffleList[i] = shuffleList[rnd];
 			shuffleList[rnd] = temp;
