@@ -34,8 +34,7 @@ namespace Belvator.AndroidBridge
 		{
 			if (bridgeObj == null)
 				return false;
-			var exists = bridgeObj.Call<bool>("audioExistsAtPath", filePath);
-			return exists;
+			return bridgeObj.Call<bool>("audioExistsAtPath", filePath);
 		}
 
 		public float PlayAudio(string filePath)
@@ -43,8 +42,7 @@ namespace Belvator.AndroidBridge
 			if (bridgeObj == null)
 				return 0;
 
-			var playAudio = bridgeObj.Call<float>("playAudio",filePath);
-			return playAudio;
+			return bridgeObj.Call<float>("playAudio",filePath);
 			
 		}
 
