@@ -45,42 +45,42 @@ namespace Belvator.AndroidBridge
         //分享链接
         public bool ShareLink(string title, string pageUrl, string thumbPath, bool isMoments)
         {
-            bool flag = false;
+            bool shared = false;
             try
             {
                 if (this.bridgeObj != null)
                 {
                     string circle = isMoments?"moments":string.Empty;
-                    flag = this.bridgeObj.Call<bool>("shareLink", title, pageUrl, thumbPath, circle);
+                    shared = this.bridgeObj.Call<bool>("shareLink", title, pageUrl, thumbPath, circle);
                 }
             }
             catch (Exception ex)
             {
                 AndroidToastUtil.Instance.MakeToast("Message: " + ex.Message + " \nDescription: " + ex.ToString(), AndroidToastUtil.Duration.LENGTH_SHORT);
             }
-            return flag;
+            return shared;
         }
         //分享音乐
         public bool ShareMusic(string title, string musicUrl, string musicDataUrl, string descriptionContent, string thumbPath, bool isMoments)
         {
-            bool flag = false;
+            bool shared = false;
             if (this.bridgeObj != null)
             {
                 string circle = isMoments ? "moments" : string.Empty;
-                flag = this.bridgeObj.Call<bool>("shareMusic", title, musicUrl, musicDataUrl, descriptionContent, thumbPath, circle);
+                shared = this.bridgeObj.Call<bool>("shareMusic", title, musicUrl, musicDataUrl, descriptionContent, thumbPath, circle);
             }
-            return flag;
+            return shared;
         }
         //分享图片
         public bool ShareImage(string title, string description, string image, bool isMoments)
         {
-            bool flag = false;
+            bool shared = false;
             if (this.bridgeObj != null)
             {
                 string circle = isMoments ? "moments" : string.Empty;
-                flag = this.bridgeObj.Call<bool>("shareImage", title, description, image, circle);
+                shared = this.bridgeObj.Call<bool>("shareImage", title, description, image, circle);
             }
-            return flag;
+            return shared;
         }
 
         public static void Bridge(string state, string args)
