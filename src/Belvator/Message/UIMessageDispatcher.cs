@@ -83,25 +83,25 @@ namespace Belvator.Message
             {
                 for (int i = 0; i < beregLst.Count; i++)
                 {
-                    UIEntity object0 = (UIEntity)beregLst.GetKey(i);
-                    if (!object0.HandleMessage(msg))
+                    UIEntity receiver = (UIEntity)beregLst.GetKey(i);
+                    if (!receiver.HandleMessage(msg))
                     {
                         continue;
                     }
 
-                    if (object0.BlockType == UIEntity.UIBlockType.BlockAll)
+                    if (receiver.BlockType == UIEntity.UIBlockType.BlockAll)
                     {
                         break;
                     }
 
-                    if (object0.BlockType == UIEntity.UIBlockType.BlockLower)
+                    if (receiver.BlockType == UIEntity.UIBlockType.BlockLower)
                     {
                         for (int j = i + 1; j < beregLst.Count; j++)
                         {
-                            UIEntity object1 = (UIEntity)beregLst.GetKey(j);
-                            if (object0.Priority == object1.Priority)
+                            UIEntity peer = (UIEntity)beregLst.GetKey(j);
+                            if (receiver.Priority == peer.Priority)
                             {
-                                object1.HandleMessage(msg);
+                                peer.HandleMessage(msg);
                             }
                             else
                             {
@@ -138,21 +138,21 @@ namespace Belvator.Message
             {
                 for (int i = 0; i < beregLst.Count; i++)
                 {
-                    UIEntity object0 = (UIEntity)beregLst.GetKey(i);
-                    object0.AddMessage(msg);
-                    if (object0.BlockType == UIEntity.UIBlockType.BlockAll)
+                    UIEntity receiver = (UIEntity)beregLst.GetKey(i);
+                    receiver.AddMessage(msg);
+                    if (receiver.BlockType == UIEntity.UIBlockType.BlockAll)
                     {
                         break;
                     }
 
-                    if (object0.BlockType == UIEntity.UIBlockType.BlockLower)
+                    if (receiver.BlockType == UIEntity.UIBlockType.BlockLower)
                     {
                         for (int j = i + 1; j < beregLst.Count; j++)
                         {
-                            UIEntity object1 = (UIEntity)beregLst.GetKey(j);
-                            if (object0.Priority == object1.Priority)
+                            UIEntity peer = (UIEntity)beregLst.GetKey(j);
+                            if (receiver.Priority == peer.Priority)
                             {
-                                object1.AddMessage(msg);
+                                peer.AddMessage(msg);
                             }
                             else
                             {
