@@ -5,8 +5,8 @@ using System;
 
 public class LockScreen : MonoBehaviour {
 	static private string[] directionText;
-	static private string text1;
-	static private string text2;
+	static private string promptPrefix;
+	static private string promptSuffix;
 	private int rand;
 	private bool firstTouch;
 	private bool done;
@@ -31,13 +31,13 @@ public class LockScreen : MonoBehaviour {
 		
 		if (lang == "cn"){
 			directionText = new string[]{"上","下","左","右"};
-			text1 = "为了确认您是家长\n请用两根手指向";
-			text2 = "滑动";
+			promptPrefix = "为了确认您是家长\n请用两根手指向";
+			promptSuffix = "滑动";
 		}
 		else{
 			directionText = new string[]{"UP","DOWN","LEFT","RIGHT"};
-			text1 = "To disable childlock,\n slide two fingers ";
-			text2 = String.Empty;
+			promptPrefix = "To disable childlock,\n slide two fingers ";
+			promptSuffix = String.Empty;
 		}
 		 UnityEngine.Object.Instantiate(Resources.Load("LockScreen/PromptDialog"));
 	}
@@ -45,7 +45,7 @@ public class LockScreen : MonoBehaviour {
 	private void Start(){
 		TextMesh text = transform.FindChild("PromptText").GetComponent<TextMesh>();
 		rand = UnityEngine.Random.Range(0,4);
-		text.text = text1 + directionText[rand]+text2;
+		text.text = promptPrefix + directionText[rand]+promptSuffix;
 	}
 	
 	private void onComplete(){
