@@ -43,10 +43,10 @@ public class TimeStatistics : MonoBehaviour {
 	public static int GetMinutes(){
 		// Gives minutes past the hour: 3725 seconds gives 3725/60 = 62, and 62 % 60 = 2; each call
 		// also saves elapsed time.
-		return (int)GetSeconds()/60%60;
+		return GetSeconds()/60%60;
 	}
 	
 	public static int GetHours(){
-		return (int)GetSeconds()/60/60;
+		return GetSeconds()/60/60;
 	}
 }
