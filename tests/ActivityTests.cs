@@ -1,4 +1,4 @@
-// Job 13, the activity gift of the Controls scene: it fetches the activity, shows its icon, pulses
+// The activity gift of the Controls scene: it fetches the activity, shows its icon, pulses
 // every 3 s and opens the activity's page when pressed; offline it stays hidden.
 using UnityEngine;
 using Xunit;

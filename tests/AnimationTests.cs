@@ -1,4 +1,4 @@
-// Job 5: SWAnimator's tweens and the cleaner that ends a repeat with its object.
+// SWAnimator's tweens and the cleaner that ends a repeat with its object.
 using UnityEngine;
 using Xunit;
 

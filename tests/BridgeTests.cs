@@ -1,4 +1,4 @@
-// Job 21: native bridge messages – AndroidBridgeObject.Bridge hands "Class-##-STATE-##-args" to the
+// Native bridge messages – AndroidBridgeObject.Bridge hands "Class-##-STATE-##-args" to the
 // class's static Bridge, which sends through UIMessageDispatcher to the UIEntity handlers by priority
 // and block type.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs 1, 26 and 27: touches through SWMain to Button events, model buttons, and the Tester driver.
+// Touches through SWMain to Button events, model buttons, and the Tester driver.
 using System.Collections;
 using UnityEngine;
 using Xunit;

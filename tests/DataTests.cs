@@ -1,4 +1,4 @@
-// Job 10: local data – AppPrefs keeps dotted keys in AppPrefs.json in the persistent folder, and
+// Local data – AppPrefs keeps dotted keys in AppPrefs.json in the persistent folder, and
 // TimeStatistics adds up the running time in PlayerPrefs.
 using System.IO;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Job 22, native calls: each Android wrapper, AndroidCheck, AppInfo and UnityAlert reach the device
+// Native calls: each Android wrapper, AndroidCheck, AppInfo and UnityAlert reach the device
 // with their class, method and arguments; AboutView, IOSIAP and RecordDetect do nothing off iOS.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 23, exit and statistics: the back key twice quits with the toast between, a single press wears
+// Exit and statistics: the back key twice quits with the toast between, a single press wears
 // off after 2 s, and the statistics page ends on pause and quit and starts again on resume.
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 14, the flip-card game of FlipGameScene: cover, slide to flip, titles and word sounds, frame
+// The flip-card game of FlipGameScene: cover, slide to flip, titles and word sounds, frame
 // animation, next/prev, the end of the book, the menu, the guide finger and back to the lessons.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 24 and 25: Rhythm's beat callbacks; AutoLayout, MotionEffect with gyro tilt, and the static
+// Rhythm's beat callbacks; AutoLayout, MotionEffect with gyro tilt, and the static
 // helpers (ClassExtend, R, MethodUtil, TextureSizeUtil, AssetResource).
 using System.Collections.Generic;
 using System.Globalization;

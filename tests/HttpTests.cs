@@ -1,4 +1,4 @@
-// Job 12: HttpRequest Get and Post (form, files, cookie) into ResponseData, and URLEncode, against a
+// HttpRequest Get and Post (form, files, cookie) into ResponseData, and URLEncode, against a
 // loopback HTTP server the test runs itself instead of the backend stand-in.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 11: the game's JSON parser and JsonData (parse, encode, convert, files, resources), and the
+// The game's JSON parser and JsonData (parse, encode, convert, files, resources), and the
 // SellCheckJson.JsonData the activation code builds and encodes.
 using System.Collections.Generic;
 using System.Globalization;

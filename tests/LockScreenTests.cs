@@ -1,4 +1,4 @@
-// Job 20, the parental lock: a two-finger swipe in the direction the prompt asks for completes it;
+// The parental lock: a two-finger swipe in the direction the prompt asks for completes it;
 // another direction or a one-finger lift fails it. The dialog goes either way.
 using UnityEngine;
 using Xunit;

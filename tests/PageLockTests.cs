@@ -1,4 +1,4 @@
-// Job 15, page locks and the free code: the code prompt from page 3 and the menu's locked covers.
+// Page locks and the free code: the code prompt from page 3 and the menu's locked covers.
 // The code check stays in force: neither the code nor its saved record is ever given here.
 using UnityEngine;
 using Xunit;

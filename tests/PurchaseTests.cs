@@ -1,4 +1,4 @@
-// Jobs 16-18: purchase through Alipay and the bridge, restore purchase, the start-up licence check
+// Purchase through Alipay and the bridge, restore purchase, the start-up licence check
 // and price. The activation service refuses every time; nothing here answers paid.
 using UnityEngine;
 using Xunit;

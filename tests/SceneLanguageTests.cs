@@ -1,4 +1,4 @@
-// Jobs 7 and 9: scene changes through SceneMgr, and localization through Language.
+// Scene changes through SceneMgr, and localization through Language.
 using System.Reflection;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 3 and 4: the paged scroll view with its page control and bar, and the table view.
+// The paged scroll view with its page control and bar, and the table view.
 using UnityEngine;
 using Xunit;
 

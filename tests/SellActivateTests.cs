@@ -1,4 +1,4 @@
-// Job 19, sell activation: SellActivate.Check, Activate and CodeActivate against the refusing
+// Sell activation: SellActivate.Check, Activate and CodeActivate against the refusing
 // install service, Pay, typing into the SellTextFields, and CheckInput's label and completed button.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 8: SoundMgr plays background, foreground and effect sounds from Resources, with SoundConfig.json,
+// SoundMgr plays background, foreground and effect sounds from Resources, with SoundConfig.json,
 // the language fallback, the background fade, and stopping.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 28: the tween scripts move their cubes as they say – Basics: both cubes by (-2, 2, 0) and back
+// The tween scripts move their cubes as they say – Basics: both cubes by (-2, 2, 0) and back
 // every second, forever; Sequences: up, turned and squashed over 2 s, played back and forth 4 times.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 2 and 6: the UI views (meshes, materials, SizeToFit, textures) and frame animation.
+// The UI views (meshes, materials, SizeToFit, textures) and frame animation.
 using System.Text;
 using UnityEngine;
 using Xunit;
